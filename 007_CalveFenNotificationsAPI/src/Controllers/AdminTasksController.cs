@@ -1,0 +1,142 @@
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
+using CalveFen.Infra;
+using CalveFen.Infra.Brokers;
+using CalveFen.Notifications.Application.Commands;
+using CalveFen.Notifications.Data.Repositories;
+using CalveFen.Notifications.Domain.Interfaces;
+using CalveFen.Notifications.Domain.Models;
+using CalveFen.Notifications.Domain.ValueObjects;
+using System;
+using System.Linq;
+using System.Security.Claims;
+
+namespace CalveFen.Notifications.API.Controllers
+{
+    /// <summary>
+    /// Controlador manipulador de tarefas administrativas
+    /// </summary>
+    [Route("api/[controller]")]
+    [ApiController]
+    [Authorize(Roles = "SuperAdmin")]
+    public class AdminTasksController: ControllerBase
+    {
+        /// <summary>
+        /// Obtém uma lista de tarefas do usuário registradas
+        /// </summary>
+        /// <param name="page">Numero de páginas a serem puladas na busca</param>
+        /// <param name="limit">Numero de entidades a serem consultadas</param>
+        /// <param name="all">Se todas as tarefas devem ser retornadas (não apenas as não realizadas)</param>
+        /// <returns>As tarefas buscadas</returns>
+        [HttpGet]
+        public IActionResult GetTasks([FromQuery] int page = 0,
+                                      [FromQuery] int limit = 10,
+                                      [FromQuery] bool all = false)
+        {
+            // Any exception becomes a 500 response whose body carries the exception message and
+            // stack trace.
+            try
+            {
+                // Stays an unexecuted query; ordering and paging are applied when the result is
+                // serialized.
+                IQueryable<Task> tasks = null;
+
+                // Obtém serviços
+                var taskRepository = HttpContext.RequestServices.get<ITaskRepository>();
+
+                // Obtém os dados
+                if (all)
+                    tasks = taskRepository.Get()
+                        .OrderBy(i => i.IsDone)
+                        .ThenBy(i => i.CreatedOn)
+                        .ThenBy(i => i.ExpectedResolutionDate)
+                        .Skip(page * limit)
+                        .Take(limit);
+                else
+                    tasks = taskRepository.GetUnresolvedTasks(page * limit, limit);
+
+                // Retorna os dados
+                return new ObjectResult(new NotificationResult()
+                {
+                    Success = true,
+                    Data = tasks
+                });
+            }
+            catch (Exception ex)
+            {
+                // Unlike MarkDone, this handler sets an explicit 500 status.
+                return new ObjectResult(new NotificationResult()
+                {
+                    Success = false,
+                    Message = ex.Message,
+                    ServiceMessages = new System.Collections.Generic.List<ServiceMessage>()
+                    {
+                        new ServiceMessage()
+                        {
+                            // HResult is sent as text so the code can be compared in the same
+                            // string field that other service messages use.
+                            Code = ex.HResult.ToString(),
+                            Message = ex.Message,
+                            Description = ex.StackTrace
+                        }
+                    }
+                })
+                {
+                    // Without this the error body would go out with the default 200 status.
+                    StatusCode = 500
+                };
+            }
+        }
+
+        /// <summary>
+        /// Marca uma tarefa como executada pelo administrador
+        /// </summary>
+        /// <param name="id">Id da tarefa</param>
+        /// <returns>Atualiza uma entidade como resolvida</returns>
+        [HttpPatch("markdone/{id}")]
+        public IActionResult MarkDone([FromRoute] int id)
+        {
+            // Failures caught here return the default status of ObjectResult, 200, with Success
+            // false, so clients must check Success rather than the HTTP status.
+            try
+            {
+                // Obtém serviços
+                var commandBroker = HttpContext.RequestServices.get<ICommandBroker>();
+
+                // Executa o comando
+                var result = commandBroker.Execute(new MarkTaskDoneCommand()
+                {
+                    TaskId = id
+                });
+
+                // Retorna o resultado
+                return new ObjectResult(new NotificationResult()
+                {
+                    Success = result.IsValid,
+                    Data = result,
+                    Message = result.Message,
+                    ServiceMessages = result.ServiceMessages
+                });
+            }
+            catch (Exception ex)
+            {
+                return new ObjectResult(new NotificationResult()
+                {
+                    Success = false,
+                    Message = ex.Message,
+                    ServiceMessages = new System.Collections.Generic.List<ServiceMessage>()
+                    {
+                        new ServiceMessage()
+                        {
+                            // The stack trace travels in Description, so server internals reach
+                            // the caller.
+                            Code = ex.HResult.ToString(),
+                            Message = ex.Message,
+                            Description = ex.StackTrace
+                        }
+                    }
+                });
+            }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace CalveFen.Auth.API.CreationModels
+{
+    /// <summary>
+    /// User editing their own profile; it has no roles or credentials.
+    /// </summary>
+    public class UserUpdateModel
+    {
+        public string Id { get; set; }
+        [DataType(DataType.EmailAddress)]
+        public string Email { get; set; }
+        [Required]
+        public string Firstname { get; set; }
+        [Required]
+        public string Lastname { get; set; }
+        public string Address { get; set; }
+        [Required]
+        [RegularExpression(@"([0-9]+)", ErrorMessage = "Phone can only contain numeric characters")]
+        [MaxLength(20)]
+        public string PhoneNumber { get; set; }
+        public bool IsEngineer { get; set; }
+        public string ResponsibleId { get; set; }
+    }
+}

@@ -1,0 +1,28 @@
+using CalveFen.Core.Bus;
+using CalveFen.Core.Domain;
+using CalveFen.Notifications.Domain.Models;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace CalveFen.Notifications.Application.EventHandlers
+{
+	public partial class SubjectNotificationEventHandler : IEventHandler<Core.Events.SubjectNotificationEvent<NotificationData>>
+	{
+		public Task Handle(Core.Events.SubjectNotificationEvent<NotificationData> @event)
+		{
+			var subscriptions = SubscriptionsRepository.GetEmailSubscriptionsBySubject(@event.SubjectId);
+			
+			// Every subscriber gets a stored notification, with SystemUser.Id as its sender.
+			NotificationsRepository.BulkCreate(subscriptions.Select(s => s.UserId), SystemUser.Id, @event.Data);
+
+			// Distinct sends only one mail to an address that several subscriptions share.
+			var emails = subscriptions.Select(s => s.Email).Distinct();
+			foreach (string email in emails)
+			{
+				SMTPMailerService.Send(email, @event.Data.Title, @event.Data.Descriptions);
+			}
+
+			return Task.FromResult(0);
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using CalveFen.Notifications.Domain.Models;
+using System.Collections.Generic;
+
+namespace CalveFen.Notifications.Application.Interfaces
+{
+	public interface ISubscriptionsService
+	{
+		IEnumerable<Subscription> GetBySubject(int subjectId);
+
+        void Subscribe(int subjectId, string userId, NotificationTypes type, string email);
+
+        /// <summary>
+        /// Removes one subscription for this user and type.
+        /// </summary>
+        void Unsubscribe(int subjectId, string userId, NotificationTypes type);
+	}
+}

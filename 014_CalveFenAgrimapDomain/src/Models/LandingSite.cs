@@ -1,0 +1,10 @@
+namespace CalveFen.Agrimap.Domain.Models;
+
+/// <summary>
+/// Reference entity that farmers can be attached to through an optional key.
+/// </summary>
+public class LandingSite : Core.Domain.Model
+{
+    public string? Name { get; set; }
+    public string? Code { get; set; }
+}
