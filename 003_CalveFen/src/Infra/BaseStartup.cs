@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
@@ -10,8 +11,6 @@ using Microsoft.OpenApi.Models;
 using Newtonsoft.Json;
 using CalveFen.Core.Bus;
 using CalveFen.Core.Settings.QueueNames;
-using CalveFen.Infra.Tenant;
-using CalveFen.Infra.Tenant.Builder;
 using Swashbuckle.AspNetCore.SwaggerUI;
 using System.Reflection;
 
@@ -24,6 +23,11 @@ public abstract class BaseStartup<T> where T : DbContext
     protected bool UseBus;
     protected bool UseSignalR;
     public IConfiguration Configuration { get; }
+
+    protected BaseStartup(IConfiguration configuration)
+    {
+        Configuration = configuration;
+    }
 
     /// <summary>
     /// Order matters: the container is completed before the DbContext is resolved for migration at
@@ -46,17 +50,7 @@ public abstract class BaseStartup<T> where T : DbContext
             });
 
         services.AddHttpContextAccessor();
-        services.AddSingleton<ITenantContext, TenantContext>();
-
-        services.AddTenantHandler()
-                .WithRouteTenantResolver<string>(r => "servicio")
-                .WithOptions(options =>
-                {
-                    // Requests whose route lacks the tenant value resolve to the empty Guid rather
-                    // than failing.
-                    options.DefaultTenantValue = Guid.Empty; // Valor por defecto si no se proporciona un inquilino
-                })
-                .Build();
+        services.AddDbContext<T>();
 
         services.AddCors(options =>
         {
@@ -73,14 +67,14 @@ public abstract class BaseStartup<T> where T : DbContext
 
         services.AddResponseCaching();
 
+        services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme).AddJwtBearerFromSettings(Configuration);
         services.AddAuthorization();
 
         DependencyContainer.RegisterServices(services, Configuration);
+        RegisterServices(services);
 
         services.AddSwaggerGen(c =>
         {
-            c.OperationFilter<ServiceOperationFilter>();
-
             c.SwaggerDoc("v1", new OpenApiInfo
             {
                 Title = "Identity API",
@@ -89,8 +83,6 @@ public abstract class BaseStartup<T> where T : DbContext
             });
 
             c.IncludeXmlComments(Assembly.GetExecutingAssembly());
-
-            c.OperationFilter<AddApiKeyHeader>();
         });
 
         // This builds a second provider just to migrate at startup; migration runs before the app
@@ -132,6 +124,7 @@ public abstract class BaseStartup<T> where T : DbContext
 
         app.UseResponseCaching();
 
+        app.UseAuthentication();
         app.UseAuthorization();
 
         // Enable MiddleWares
@@ -147,6 +140,8 @@ public abstract class BaseStartup<T> where T : DbContext
             await next();
         });
 
+        app.UseEndpoints(endpoints => endpoints.MapControllers());
+
         // Enable Events
         ConfigureEventBus(app);
     }
@@ -159,11 +154,6 @@ public abstract class BaseStartup<T> where T : DbContext
             // GetRequiredService throws rather than returning null, so this check only guards a
             // null registration.
             if (Bus == null) return;
-
-            Bus.Subscribe<LoggedInUserEvent, LoggedInUserEventHandler>();
-
-            // Subscribe to Query
-            Bus.RequestSubscribe<PoligonoZonaResult, ConsultPoligonoZonaQuery, ConsultPoligonoZonaQueryHandler>();
         }
     }
 

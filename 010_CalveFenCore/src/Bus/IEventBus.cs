@@ -24,6 +24,10 @@ namespace CalveFen.Core.Bus {
         /// </summary>
         R Request<R, TR>(TR request) where R : class where TR : Request;
     }
+    public interface IEventHandler {
+    }
+    public interface IRequestHandler {
+    }
     /// <summary>
     /// The contravariant "in" lets a handler of a base event serve derived events.
     /// </summary>

@@ -3,23 +3,22 @@ using System.Collections.Generic;
 
 namespace CalveFen.Core.Domain {
     /// <summary>
-    /// Concrete yet unusable: every member throws NotSupportedException, and there is no repository
-    /// dependency.
+    /// Each member delegates to the repository of T.
     /// </summary>
-    public class Service<T>() : IService<T> where T : Model {
+    public class Service<T>(IRepository<T> repository) : IService<T> where T : Model {
         public IEnumerable<T> GetAll()
         {
-            throw new NotSupportedException();
+            return repository.FindAll();
         }
 
         public T Create(T model)
         {
-            throw new NotSupportedException();
+            return repository.Create(model);
         }
 
         public T GetById(int id)
         {
-            throw new NotSupportedException();
+            return repository.FindById(id);
         }
 
         /// <summary>
@@ -27,16 +26,16 @@ namespace CalveFen.Core.Domain {
         /// </summary>
         public T GetByIdUntracked(int id)
         {
-            throw new NotSupportedException();
+            return repository.FindByIdUntracked(id);
         }
 
         public T Update(T model)
         {
-            throw new NotSupportedException();
+            return repository.Update(model);
         }
 
         public void Delete(int id) {
-            throw new NotSupportedException();
+            repository.Delete(id);
         }
     }
 }

@@ -27,9 +27,10 @@ public sealed partial class RabbitMQBus : IEventBus
     /// Both queues use the same broker URL built from static settings; they differ only in the
     /// queue name.
     /// </summary>
-    public RabbitMQBus(IMediator mediator)
+    public RabbitMQBus(IMediator mediator, IServiceScopeFactory scopeFactory)
     {
         _mediator = mediator;
+        _scopeFactory = scopeFactory;
         _handlers = new Dictionary<string, List<Type>>();
         _requestHandlers = new Dictionary<string, Type[]>();
 
@@ -45,6 +46,9 @@ public sealed partial class RabbitMQBus : IEventBus
         };
 
         _eventTypes = new List<Type>();
+        _connection = new Lazy<IConnection>(() => new ConnectionFactory { Uri = new Uri(_queueEvents.Url) }
+            .CreateConnectionAsync().GetAwaiter().GetResult());
+        _consumerChannel = new Lazy<IChannel>(() => Connection.CreateChannelAsync().GetAwaiter().GetResult());
     }
 
     public Task<bool> SendCommand<T>(T command) where T : Command
@@ -56,7 +60,7 @@ public sealed partial class RabbitMQBus : IEventBus
 
     public void Publish<T>(T @event) where T : Event
     {
-
+        SendMqService(@event, _queueEvents.Url, typeof(T).Name, null, null);
     }
 
     public void Subscribe<T, TH>()
@@ -106,9 +110,8 @@ public sealed partial class RabbitMQBus : IEventBus
     {
         if (_handlers.ContainsKey(eventName))
         {
-            // The scope comes from an empty service collection, so GetService returns null for
-            // handlers not otherwise constructible and they are skipped.
-            using var scope = new ServiceCollection().BuildServiceProvider().CreateScope();
+            // One scope of the program's own services per message; unregistered handlers are skipped.
+            using var scope = _scopeFactory.CreateScope();
             var subscriptions = _handlers[eventName];
             foreach (var subscription in subscriptions)
             {
@@ -138,7 +141,7 @@ public sealed partial class RabbitMQBus : IEventBus
         var requestCall = Guid.NewGuid().ToString();
 
         R response = null;
-        SendMqService(requestMessage, requestName, $"{requestName}_Queue", requestCall, typeof(R).Name);
+        SendMqService(requestMessage, _queueEvents.Url, $"{requestName}_Queue", requestCall, typeof(R).Name);
         at_Response<R, T>(out response, requestName);
         return response;
     }
@@ -157,16 +160,16 @@ public sealed partial class RabbitMQBus : IEventBus
     
     private async Task<T> ProcessRequest<T> (string requestName, string message)
     {
-        using var scope = new ServiceCollection().BuildServiceProvider().CreateScope();
+        using var scope = _scopeFactory.CreateScope();
         // Index 0 is the response type, 1 the request type, 2 the handler type, matching the array
         // built in RequestSubscribe.
         var handlerTypes = _requestHandlers.SingleOrDefault(t => t.Key == requestName).Value;
         var handler = scope.ServiceProvider.GetService(handlerTypes[2]);
         var requestMsgType = typeof(EssMessage<>).MakeGenericType(handlerTypes[1]);
         var instance = JsonConvert.DeserializeObject(message, requestMsgType);
-        // The deserialized envelope's Request is dispatched through MediatR rather than the
-        // resolved handler instance.
-        var response = _mediator.Send(((dynamic)instance).Request);
+        // The deserialized envelope's Request is dispatched through the scope's MediatR rather than
+        // the resolved handler instance.
+        var response = scope.ServiceProvider.GetRequiredService<IMediator>().Send((object)((dynamic)instance).Request);
         return await response as dynamic;
     }
 }
