@@ -4,20 +4,22 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
-using CalveFen.EventBus.Interfaces;
 using CalveFen.Infra;
-using CalveFen.Infra.Attributes;
-using CalveFen.Infra.Context;
-using CalveFen.Infra.Policies;
+using CalveFen.Infra.Brokers;
+using CalveFen.Core.Domain;
+using CalveFen.Core.Events;
 using CalveFen.Notifications.Application.Commands;
+using CalveFen.Notifications.Application.EventHandlers;
 using CalveFen.Notifications.Application.Handlers;
-using CalveFen.Notifications.Application.IntegrationEvents.EventHandling;
-using CalveFen.Notifications.Application.IntegrationEvents.Events;
-using CalveFen.Notifications.Application.UnitOfWork;
+using CalveFen.Notifications.Application.Hubs;
+using CalveFen.Notifications.Application.Interfaces;
+using CalveFen.Notifications.Application.Services;
 using CalveFen.Notifications.Data;
 using CalveFen.Notifications.Data.Repositories;
-using CalveFen.Notifications.Data.UnitOfWork;
-using CalveFen.Notifications.Domain.Interfaces;
+using CalveFen.Notifications.Data.Interfaces;
+using CalveFen.Notifications.Domain.Events;
+using MediatR;
+using Microsoft.AspNetCore.SignalR;
 
 namespace CalveFen.Notifications.API
 {
@@ -27,6 +29,11 @@ namespace CalveFen.Notifications.API
     /// </summary>
     public class Startup : BaseStartup<NotificationsContext>
     {
+        public Startup(IConfiguration configuration) : base(configuration)
+        {
+            UseBus = true;
+        }
+
         public override void ConfigureServices(IServiceCollection services)
         {
             // Options must be available before the base configuration runs, because the base may
@@ -44,40 +51,47 @@ namespace CalveFen.Notifications.API
             // any interface registered twice.
             base.RegisterServices(services);
 
-            #region Unit of work
-
-            // Scoped so the unit of work shares one request lifetime with the repositories it
-            // coordinates.
-            services.AddScoped<ICommandUW, CommandUW>();
-
-            #endregion Unit of work
-
             #region Repositories
 
-            services.AddScoped<ISubscribedUserRepository, SubscribedUserRepository>();
-            services.AddScoped<ISubjectRepository, SubjectRepository>();
-            services.AddScoped<ITaskRepository, TaskRepository>();
-            services.AddScoped<INotificationTypeRepository, NotificationTypeRepository>();
-            services.AddScoped<INotificationRepository, NotificationRepository>();
+            services.AddScoped<ISubscriptionsRepository, SubscriptionsRepository>();
+            services.AddScoped<ISubjectsRepository, SubjectsRepository>();
+            services.AddScoped<IAdminTasksRepository, AdminTaskRepository>();
+            services.AddScoped<INotificationsRepository, NotificationsRepository>();
 
             #endregion
+
+            #region Services
+
+            services.AddScoped<IAdminTasksService, AdminTasksService>();
+            services.AddScoped<INotificationsService, NotificationsService>();
+            services.AddScoped<ISubjectsService, SubjectsService>();
+            services.AddScoped<ISubscriptionsService, SubscriptionsService>();
+            services.AddScoped<IMailerService, MailerService>();
+
+            // The live hub knows each connection's user by the token's Name claim.
+            services.AddSignalR();
+            services.AddSingleton<IUserIdProvider, NameUserIdProvider>();
+
+            #endregion Services
 
             #region Commands and Handlers
 
             // SubjectHandler is registered for two request types, so each resolution creates its
             // own handler instance per scope.
             services.AddScoped<IRequestHandler<EditSubscriptionCommand, bool>, SubjectHandler>();
-            // NotificationHandler serves three command types; every one of them must be listed
+            // NotificationHandler serves two command types; every one of them must be listed
             // here, or the broker cannot resolve it.
             services.AddScoped<IRequestHandler<MarkNotificationReadCommand, bool>, NotificationHandler>();
             services.AddScoped<IRequestHandler<MarkAllNotificationReadCommand, bool>, NotificationHandler>();
             services.AddScoped<IRequestHandler<CreateSubjectCommand, int>, SubjectHandler>();
-            services.AddScoped<IRequestHandler<NotifyCommand, bool>, NotificationHandler>();
             services.AddScoped<IRequestHandler<MarkTaskDoneCommand, bool>, TaskHandler>();
 
-            // The handler is registered but no subscription is made in ConfigureEventBus below, so
-            // nothing here routes NotifyEvent to it.
-            services.AddScoped<IIntegrationEventHandler<NotifyEvent>, NotifyEventHandler>();
+            services.AddScoped<ICommandBroker, CommandBroker>();
+
+            // The bus resolves these by their own type, from a scope of its own per event.
+            services.AddScoped<AdminTaskRequiredEventHandler>();
+            services.AddScoped<SubjectNotificationEventHandler>();
+            services.AddScoped<UserNotificationEventHandler>();
 
             #endregion Commands and Handlers
         }
@@ -86,17 +100,19 @@ namespace CalveFen.Notifications.API
         {
             base.Configure(app, env);
 
-            // Runs after the base pipeline so the event bus is wired once the middleware is in
-            // place.
-            ConfigureEventBus(app);
+            // base.Configure has already run ConfigureEventBus; the hub joins the endpoints routed there.
+            app.UseEndpoints(endpoints => endpoints.MapHub<NotificationsHub>("/hubs/notifications"));
         }
 
         /// <summary>
-        /// Left empty, so the base event-bus configuration is replaced and no subscriptions are
-        /// made.
+        /// The base sets Bus; then each event from the bus goes to its handler.
         /// </summary>
         protected override void ConfigureEventBus(IApplicationBuilder app)
         {
+            base.ConfigureEventBus(app);
+            Bus.Subscribe<AdminTaskRequiredEvent, AdminTaskRequiredEventHandler>();
+            Bus.Subscribe<SubjectNotificationEvent<NotificationData>, SubjectNotificationEventHandler>();
+            Bus.Subscribe<UserNotificationEvent<NotificationData>, UserNotificationEventHandler>();
         }
     }
 }

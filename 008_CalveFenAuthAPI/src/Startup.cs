@@ -1,15 +1,18 @@
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Cors;
 using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Identity;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.OpenApi.Models;
 using Newtonsoft.Json.Serialization;
 using CalveFen.Auth.Application.Interfaces;
-using CalveFen.Auth.Application.Interfaces.Repositories;
 using CalveFen.Auth.Application.Services;
+using CalveFen.Auth.API.AutoMapper;
+using CalveFen.Auth.API.Services;
 using CalveFen.Auth.Data.Contexts;
+using CalveFen.Auth.Data.Interfaces;
 using CalveFen.Auth.Data.Repositories;
 using CalveFen.Auth.Domain.Models;
 using CalveFen.Infra;
@@ -23,6 +26,8 @@ namespace CalveFen.Auth.API
 {
     public class Startup : BaseStartup<AuthContext>
     {
+        public Startup(IConfiguration configuration) : base(configuration) { }
+
         public override void ConfigureServices(IServiceCollection services)
         {
             base.ConfigureServices(services);
@@ -40,12 +45,13 @@ namespace CalveFen.Auth.API
 
             services.AddSwaggerGen(options =>
             {
-                options.SwaggerDoc("v1", new OpenApiInfo
+                // The base declares "v1"; declaring it again throws, so its description is replaced.
+                options.SwaggerGeneratorOptions.SwaggerDocs["v1"] = new OpenApiInfo
                 {
                     Version = "v1",
                     Title = GetType().Namespace,
                     Description = "A cool API"
-                });
+                };
 
                 // Full type names serve as schema ids so two models with the same short name in
                 // different namespaces do not collide.
@@ -98,27 +104,25 @@ namespace CalveFen.Auth.API
             // transient repositories or the scoped context.
             services.AddSingleton<AuthenticationService>();
 
-            services.AddTransient<IRoleRepository, RoleRepository>();
-            services.AddTransient<IRolePermissionRepository, RolePermissionRepository>();
-            services.AddTransient<IRoleService, RoleService>();
-            services.AddTransient<IRolePermissionService, RolePermissionService>();
-            services.AddTransient<IUserRepository, UserRepository>();
-            services.AddTransient<IUserRegionRepository, UserRegionRepository>();
-            services.AddTransient<IUserRoleRepository, UserRoleRepository>();
-            services.AddTransient<IUserRoleService, UserRoleService>();
-            services.AddTransient<IUserPermissionService, UserPermissionService>();
-            services.AddTransient<IUserPermissionRepository, UserPermissionRepository>();
-            // Registering the same interface twice leaves the last registration as the one
-            // resolved; the earlier entry has no effect on injection.
-            services.AddTransient<IUserRepository, UserRepository>();
-            services.AddTransient<IUserRegionRepository, UserRegionRepository>();
-            services.AddTransient<IUserService, UserService>();
-            services.AddTransient<IUserRegionService, UserRegionService>();
+            // Identity without its cookie schemes, so JWT bearer stays the default scheme; the
+            // password rules let the first password, the phone number, pass.
+            services.AddIdentityCore<User>(options =>
+                {
+                    options.Password.RequireNonAlphanumeric = false;
+                    options.Password.RequireUppercase = false;
+                    options.Password.RequireLowercase = false;
+                    options.Password.RequiredLength = 1;
+                })
+                .AddRoles<IdentityRole>()
+                .AddEntityFrameworkStores<AuthContext>();
+            services.AddAutoMapper(typeof(AutoMapperProfile));
+
+            services.AddTransient<IRolesService, RolesService>();
+            services.AddTransient<IUsersRepository, UsersRepository>();
+            services.AddTransient<IUsersService, UsersService>();
             services.AddTransient<IAccountService, AccountService>();
-            services.AddTransient<IPermissionRepository, PermissionRepository>();
-            services.AddTransient<IPermissionService, PermissionService>();
-            services.AddTransient<IUserIdentityService, UserIdentityService>();
-            services.AddTransient<IReassignmentSeedService, ReassignmentSeedService>();
+            services.AddTransient<IPermissionsRepository, PermissionsRepository>();
+            services.AddTransient<IPermissionsService, PermissionsService>();
 
             // Called after the base and local registrations so an override here can replace any of
             // them.
@@ -147,6 +151,7 @@ namespace CalveFen.Auth.API
             }
 
             ConfigureEventBus(app);
+            FirstAccount.Create(app.ApplicationServices, Configuration);
         }
 
         protected override void ConfigureEventBus(IApplicationBuilder app)

@@ -1,4 +1,4 @@
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.AspNetCore.Identity;
 using CalveFen.Auth.Data.Contexts;
 using CalveFen.Auth.Data.Interfaces;

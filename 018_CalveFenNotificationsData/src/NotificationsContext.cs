@@ -26,7 +26,7 @@ public class NotificationsContext : DbContext
     
     protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder) 
         => optionsBuilder
-            .UseSqlServer(Configuration.GetConnectionString("DBConnection"))
+            .UseSqlite(Configuration.GetConnectionString("DBConnection"))
             .UseLoggerFactory(LoggerFactory.Create(builder => builder.AddDebug()));
 
     protected override void OnModelCreating(ModelBuilder modelBuilder)

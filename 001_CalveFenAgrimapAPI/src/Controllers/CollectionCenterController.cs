@@ -1,7 +1,7 @@
 using Infra.Exceptions;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
-using CalveFen.Agrimap.Domain.IServices;
+using CalveFen.Agrimap.Application.Interfaces;
 using CalveFen.Agrimap.Domain.Models;
 
 namespace CalveFen.Agrimap.API.Controllers
@@ -13,43 +13,48 @@ namespace CalveFen.Agrimap.API.Controllers
     {
         private readonly ICollectionCenterService _collectionCenterService;
 
+        public CollectionCenterController(ICollectionCenterService collectionCenterService)
+        {
+            _collectionCenterService = collectionCenterService;
+        }
+
         [HttpGet]
         public IActionResult GetCollectionCenters()
         {
-            var list = _collectionCenterService.GetCollectionCenters();
+            var list = _collectionCenterService.GetAll();
             return Ok(list);
         }
 
         [HttpGet("{id}")]
         public ActionResult Get([FromRoute] int id)
         {
-            return Ok(_collectionCenterService.GetCollectionCenter(id));
+            return Ok(_collectionCenterService.GetById(id));
         }
 
         [HttpPost]
         public IActionResult Create([FromBody] CollectionCenter collectionCenter)
         {
-            var existing = _collectionCenterService.GetByNameAndArrivalPoint(collectionCenter.Name, collectionCenter.ArrivalPointId);
+            var existing = _collectionCenterService.GetAll().FirstOrDefault(c => c.Name == collectionCenter.Name && c.Code == collectionCenter.Code);
             if (existing != null)
                 throw new TechnicalException("DuplicateItem");
 
-            _collectionCenterService.CreateCollectionCenter(collectionCenter);
+            _collectionCenterService.Create(collectionCenter);
             return Ok(collectionCenter);
         }
 
         [HttpPut("{id}")]
         public ActionResult Update([FromBody] CollectionCenter _collectionCenter)
         {
-            _collectionCenterService.UpdateCollectionCenter(_collectionCenter);
+            _collectionCenterService.Update(_collectionCenter);
             return Ok(_collectionCenter);
         }
 
         [HttpDelete("{id}")]
         public ActionResult Delete([FromRoute] int id)
         {
-            var val = _collectionCenterService.GetCollectionCenter(id);
+            var val = _collectionCenterService.GetById(id);
             val.DeletedAt = DateTime.Now;
-            _collectionCenterService.UpdateCollectionCenter(val);
+            _collectionCenterService.Update(val);
             return Ok();
         }
     }

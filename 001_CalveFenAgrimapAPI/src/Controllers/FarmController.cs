@@ -2,8 +2,9 @@ using Infra.Exceptions;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using CalveFen.Agrimap.Domain.Filters;
-using CalveFen.Agrimap.Domain.IServices;
+using CalveFen.Agrimap.Application.Interfaces;
 using CalveFen.Agrimap.Domain.Models;
+using CalveFen.Agrimap.API.ViewModels;
 
 namespace CalveFen.Agrimap.API.Controllers
 {
@@ -14,17 +15,22 @@ namespace CalveFen.Agrimap.API.Controllers
     {
         private readonly IFarmService _farmService;
 
+        public FarmController(IFarmService farmService)
+        {
+            _farmService = farmService;
+        }
+
         [HttpGet]
         public IActionResult GetFarms([FromQuery] FarmFilter filter)
         {
-            var list = _farmService.GetFarms(filter);
+            var list = new ResponseVM<Farm> { Items = _farmService.GetFarms(User.EngineerId(), User.RegionsIds(), filter, out var count), TotalItems = count };
             return Ok(list);
         }
 
         [HttpGet("GetAllFarms")]
         public IActionResult GetAllFarms()
         {
-            var list = _farmService.GetAllFarms();
+            var list = _farmService.GetFarmsList(out _);
             return Ok(list);
         }
 
@@ -37,18 +43,18 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpPost]
         public IActionResult Create([FromBody] Farm farm)
         {
-            var exist = _farmService.GetByNameAndRFC(farm.Name, farm.RFC);
+            var exist = _farmService.GetAll().FirstOrDefault(f => f.Name == farm.Name && f.FarmerId == farm.FarmerId);
             if (exist != null)
                 throw new TechnicalException("DuplicateItem");
             farm.Active = true;
-            _farmService.CreateFarm(farm);
+            _farmService.Create(farm);
             return Ok(farm);
         }
 
         [HttpPut("{id}")]
         public ActionResult Update([FromBody] Farm _farm)
         {
-            _farmService.UpdateFarm(_farm);
+            _farmService.Update(_farm);
             return Ok(_farm);
         }
 
@@ -57,7 +63,7 @@ namespace CalveFen.Agrimap.API.Controllers
         {
             var val = _farmService.GetFarm(id);
             val.DeletedAt = DateTime.Now;
-            _farmService.UpdateFarm(val);
+            _farmService.Update(val);
             return Ok();
         }
     }

@@ -2,8 +2,9 @@ using Infra.Exceptions;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using CalveFen.Agrimap.Domain.Filters;
-using CalveFen.Agrimap.Domain.IServices;
+using CalveFen.Agrimap.Application.Interfaces;
 using CalveFen.Agrimap.Domain.Models;
+using CalveFen.Agrimap.API.ViewModels;
 
 namespace CalveFen.Agrimap.API.Controllers
 {
@@ -12,19 +13,24 @@ namespace CalveFen.Agrimap.API.Controllers
     [Authorize]
     public class FarmerController : ControllerBase
     {
-        private readonly IFarmerService _farmerService;
+        private readonly IFarmersService _farmerService;
+
+        public FarmerController(IFarmersService farmerService)
+        {
+            _farmerService = farmerService;
+        }
 
         [HttpGet]
         public IActionResult GetFarmers([FromQuery] FarmerFilter filter)
         {
-            var list = _farmerService.GetFarmers(filter);
+            var list = new ResponseVM<Farmer> { Items = _farmerService.GetFarmers(User.EngineerId(), User.RegionsIds(), filter, out var count), TotalItems = count };
             return Ok(list);
         }
 
         [HttpGet("GetAllFarmers")]
         public IActionResult GetAllFarms()
         {
-            var list = _farmerService.GetAllFarmers();
+            var list = _farmerService.GetFarmersList(out _);
             return Ok(list);
         }
 
@@ -37,8 +43,8 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpGet("VerifyExistingCin/{cin}")]
         public IActionResult VerifyExistingCin([FromRoute] string cin, [FromQuery] int? id)
         {
-            var exist = _farmerService.GetByCIN(cin);
-            if (exist != null && exist.Id != id)
+            var exist = _farmerService.VerifyExistingCin(cin, id);
+            if (exist)
             {
                 return Ok(false);
             }
@@ -48,23 +54,23 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpGet("FarmerCount")]
         public ActionResult FarmerCount()
         {
-            return Ok(_farmerService.GetFarmerCount());
+            return Ok(_farmerService.FarmerCount(User.EngineerId(), User.RegionsIds()));
         }
 
         [HttpPost]
         public IActionResult Create([FromBody] Farmer farmer)
         {
-            var exist = _farmerService.GetByCIN(farmer.CIN);
-            if (exist != null)
+            var exist = _farmerService.VerifyExistingCin(farmer.CIN, null);
+            if (exist)
                 throw new TechnicalException("FarmerCINAlreadyExist");
-            _farmerService.CreateFarmer(farmer);
+            _farmerService.Create(farmer);
             return Ok(farmer);
         }
 
         [HttpPut("{id}")]
         public ActionResult Update([FromBody] Farmer _farmer)
         {
-            _farmerService.UpdateFarmer(_farmer);
+            _farmerService.Update(_farmer);
             return Ok(_farmer);
         }
 
@@ -73,7 +79,7 @@ namespace CalveFen.Agrimap.API.Controllers
         {
             var val = _farmerService.GetFarmer(id);
             val.DeletedAt = DateTime.Now;
-            _farmerService.UpdateFarmer(val);
+            _farmerService.Update(val);
             return Ok();
         }
     }

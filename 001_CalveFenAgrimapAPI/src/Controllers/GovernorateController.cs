@@ -1,8 +1,7 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
-using CalveFen.Agrimap.Data.DataAccess;
-using CalveFen.Agrimap.Domain.Enums;
+using CalveFen.Agrimap.Application.Interfaces;
 using CalveFen.Agrimap.Domain.Models;
 
 namespace CalveFen.Agrimap.API.Controllers
@@ -12,10 +11,17 @@ namespace CalveFen.Agrimap.API.Controllers
     [Authorize]
     public class GovernorateController : ControllerBase
     {
+        private readonly IGovernorateService _governorateService;
+
+        public GovernorateController(IGovernorateService governorateService)
+        {
+            _governorateService = governorateService;
+        }
+
         [HttpGet]
         public IActionResult GetGovernorates()
         {
-            var governorates = Agrimap.Domain.Rules.GovernorateRule.Governorates;
+            var governorates = _governorateService.GetAll();
 
             return Ok(governorates);
         }
@@ -23,7 +29,7 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpGet("{id}")]
         public ActionResult Get([FromRoute] int id)
         {
-            var governorate  = Agrimap.Domain.Rules.GovernorateRule.GetGovernorates(id);
+            var governorate  = _governorateService.GetById(id);
 
             return Ok(governorate);
         }
@@ -32,7 +38,7 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpPost]
         public IActionResult Create([FromBody] Governorate governorate)
         {
-            var city = Agrimap.Domain.Rules.GovernorateRule.AddGovernorate(governorate);
+            var city = _governorateService.Create(governorate);
 
             return Ok(city);
         }
@@ -41,7 +47,7 @@ namespace CalveFen.Agrimap.API.Controllers
         public ActionResult Update([FromBody] Governorate _governorate)
         {
 
-            var governorate = Agrimap.Domain.Rules.GovernorateRule.UpdateGovernorate(_governorate);
+            var governorate = _governorateService.Update(_governorate);
 
             return Ok(governorate);
         }
@@ -52,9 +58,9 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpDelete("{id}")]
         public ActionResult Delete([FromRoute] int id)
         {
-            var governorate = Agrimap.Domain.Rules.GovernorateRule.DeleteGovernorate(id);
+            _governorateService.Delete(id);
 
-            return Ok(governorate);
+            return Ok();
         }
     }
 }

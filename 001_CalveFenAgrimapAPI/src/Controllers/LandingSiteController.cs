@@ -1,8 +1,7 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
-using CalveFen.Agrimap.Data.DataAccess;
-using CalveFen.Agrimap.Domain.Enums;
+using CalveFen.Agrimap.Application.Interfaces;
 using CalveFen.Agrimap.Domain.Models;
 
 namespace CalveFen.Agrimap.API.Controllers
@@ -12,10 +11,17 @@ namespace CalveFen.Agrimap.API.Controllers
     [Authorize]
     public class LandingSiteController : ControllerBase
     {
+        private readonly ILandingSiteService _landingSiteService;
+
+        public LandingSiteController(ILandingSiteService landingSiteService)
+        {
+            _landingSiteService = landingSiteService;
+        }
+
         [HttpGet]
         public IActionResult GetLandingSites()
         {
-            var landingSites = Agrimap.Domain.Rules.LandingSiteRule.LandingSites;
+            var landingSites = _landingSiteService.GetAll();
 
             return Ok(landingSites);
         }
@@ -23,7 +29,7 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpGet("{id}")]
         public ActionResult Get([FromRoute] int id)
         {
-            var landingSite  = Agrimap.Domain.Rules.LandingSiteRule.GetLandingSite(id);
+            var landingSite  = _landingSiteService.GetById(id);
 
             return Ok(landingSite);
         }
@@ -32,7 +38,7 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpPost]
         public IActionResult Create([FromBody] LandingSite landingSite)
         {
-            var city = Agrimap.Domain.Rules.LandingSiteRule.AddLandingSite(landingSite);
+            var city = _landingSiteService.Create(landingSite);
 
             return Ok(city);
         }
@@ -41,7 +47,7 @@ namespace CalveFen.Agrimap.API.Controllers
         public ActionResult Update([FromBody] LandingSite _landingSite)
         {
 
-            var landingSite = Agrimap.Domain.Rules.LandingSiteRule.UpdateLandingSite(_landingSite);
+            var landingSite = _landingSiteService.Update(_landingSite);
 
             return Ok(landingSite);
         }
@@ -52,9 +58,9 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpDelete("{id}")]
         public ActionResult Delete([FromRoute] int id)
         {
-            var landingSite = Agrimap.Domain.Rules.LandingSiteRule.DeleteLandingSite(id);
+            _landingSiteService.Delete(id);
 
-            return Ok(landingSite);
+            return Ok();
         }
     }
 }

@@ -21,7 +21,7 @@ namespace CalveFen.Agrimap.API.Controllers
         public NdviController(IConfiguration cfg)
         {
             _cfg = cfg;
-            _scriptPath = cfg["Ndvi:Script"] ?? @"G:\SICAMPROD\agrimap-demo\NDVI\ndvi_free.py";
+            _scriptPath = Path.GetFullPath(cfg["Ndvi:Script"] ?? @"G:\SICAMPROD\agrimap-demo\NDVI\ndvi_free.py");
             _outputJsonPath = cfg["Ndvi:OutputJson"] ?? @"G:\SICAMPROD\agrimap-demo\NDVI\Ndvi.json";
         }
 
@@ -76,7 +76,7 @@ namespace CalveFen.Agrimap.API.Controllers
                 if (System.IO.File.Exists(_outputJsonPath) && System.IO.File.Exists(readyPath))
                 {
                     var json = await System.IO.File.ReadAllTextAsync(_outputJsonPath);
-                    var obj = JsonSerializer.Deserialize<object>(json);
+                    var obj = Newtonsoft.Json.Linq.JToken.Parse(json);
                     return Ok(obj);
                 }
                 await Task.Delay(2000);

@@ -1,8 +1,7 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
-using CalveFen.Agrimap.Data.DataAccess;
-using CalveFen.Agrimap.Domain.Enums;
+using CalveFen.Agrimap.Application.Interfaces;
 using CalveFen.Agrimap.Domain.Models;
 
 namespace CalveFen.Agrimap.API.Controllers
@@ -12,10 +11,17 @@ namespace CalveFen.Agrimap.API.Controllers
     [Authorize]
     public class NurseryController : ControllerBase
     {
+        private readonly INurseryService _nurseryService;
+
+        public NurseryController(INurseryService nurseryService)
+        {
+            _nurseryService = nurseryService;
+        }
+
         [HttpGet]
         public IActionResult GetNurserys()
         {
-            var nurserys = Agrimap.Domain.Rules.NurseryRule.Nursery;
+            var nurserys = _nurseryService.GetAll();
 
             return Ok(nurserys);
         }
@@ -23,7 +29,7 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpGet("{id}")]
         public ActionResult Get([FromRoute] int id)
         {
-            var nurserys  = Agrimap.Domain.Rules.NurseryRule.GetNursery(id);
+            var nurserys  = _nurseryService.GetById(id);
 
             return Ok(nurserys);
         }
@@ -32,7 +38,7 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpPost]
         public IActionResult Create([FromBody] Nursery nursery)
         {
-            var nurserys = Agrimap.Domain.Rules.NurseryRule.AddNursery(nursery);
+            var nurserys = _nurseryService.Create(nursery);
 
             return Ok(nurserys);
         }
@@ -41,7 +47,7 @@ namespace CalveFen.Agrimap.API.Controllers
         public ActionResult Update([FromBody] Nursery _nursery)
         {
 
-            var nursery = Agrimap.Domain.Rules.NurseryRule.UpdateNursery(_nursery);
+            var nursery = _nurseryService.Update(_nursery);
 
             return Ok(nursery);
         }
@@ -52,9 +58,9 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpDelete("{id}")]
         public ActionResult Delete([FromRoute] int id)
         {
-            var nursery = Agrimap.Domain.Rules.NurseryRule.DeleteNursery(id);
+            _nurseryService.Delete(id);
 
-            return Ok(nursery);
+            return Ok();
         }
     }
 }

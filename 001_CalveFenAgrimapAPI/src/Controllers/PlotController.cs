@@ -1,7 +1,7 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
-using CalveFen.Agrimap.Data.DataAccess;
-using CalveFen.Agrimap.Domain.Enums;
+using CalveFen.Agrimap.Application.Interfaces;
+using CalveFen.Agrimap.API.ViewModels;
 using CalveFen.Agrimap.Domain.Filters;
 using CalveFen.Agrimap.Domain.Models;
 
@@ -12,13 +12,18 @@ namespace CalveFen.Agrimap.API.Controllers
     [Authorize]
     public class PlotController : ControllerBase
     {
+        private readonly IPlotService _plotService;
+
+        public PlotController(IPlotService plotService)
+        {
+            _plotService = plotService;
+        }
+
         [HttpGet]
         public IActionResult GetPlots([FromQuery] FarmFilter filter)
         {
-            CalveFen.Agrimap.Domain.Enums.Role.ToFilter(ref filter);
-
-            filter.CheckOrdering<Domain.Models.Plot>(filter, typeof(Domain.Models.Plot), nameof(Domain.Models.Plot.UpdatedAt));
-            var plots = Agrimap.Domain.Rules.PlotRule.GetPlots(filter);
+            filter.CheckOrdering<Domain.Models.Plot>(filter, typeof(Domain.Models.Plot), nameof(Domain.Models.Plot.Id));
+            var plots = new ResponseVM<Plot> { Items = _plotService.GetPlots(User.EngineerId(), User.RegionsIds(), filter, out var count), TotalItems = count };
 
             return Ok(plots);
         }
@@ -26,7 +31,7 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpGet("GetAllPlots")]
         public IActionResult GetAllPlots()
         {
-            var plots = Agrimap.Domain.Rules.PlotRule.GetAllPlot();
+            var plots = _plotService.GetAll();
 
             return Ok(plots);
         }
@@ -34,9 +39,7 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpGet("PlantedArea")]
         public ActionResult PlantedArea([FromQuery] FarmFilter filter)
         {
-            CalveFen.Agrimap.Domain.Enums.Role.ToFilter(ref filter);
-
-            var plotArea = Agrimap.Domain.Rules.PlotRule.PlantedArea(filter);
+            var plotArea = _plotService.PlantedArea(User.EngineerId(), User.RegionsIds(), filter);
 
             return Ok(plotArea);
         }
@@ -44,7 +47,7 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpGet("{id}")]
         public ActionResult Get([FromRoute] int id)
         {
-            var plot = Agrimap.Domain.Rules.PlotRule.GetPlot(id);
+            var plot = _plotService.GetPlot(id);
 
             return Ok(plot);
         }
@@ -53,14 +56,14 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpGet("PlotsCount")]
         public ActionResult PlotsCount()
         {
-            var plotArea = Agrimap.Domain.Rules.PlotRule.PlotsCount();
+            var plotArea = _plotService.PlotsCount(User.EngineerId(), User.RegionsIds());
 
             return Ok(plotArea);
         }
         [HttpPost]
         public IActionResult Create([FromBody] Plot plot)
         {
-            var plots = Agrimap.Domain.Rules.PlotRule.AddPlot(plot);
+            var plots = _plotService.Create(plot);
 
             return Ok(plots);
         }
@@ -69,7 +72,7 @@ namespace CalveFen.Agrimap.API.Controllers
         public ActionResult Update([FromBody] Plot _plot)
         {
 
-            var plot = Agrimap.Domain.Rules.PlotRule.UpdatePlot(_plot);
+            var plot = _plotService.Update(_plot);
 
             return Ok(plot);
         }
@@ -80,15 +83,15 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpDelete("{id}")]
         public ActionResult Delete([FromRoute] int id)
         {
-            var plot = Agrimap.Domain.Rules.PlotRule.DeletePlot(id);
+            _plotService.Delete(id);
 
-            return Ok(plot);
+            return Ok();
         }
 
         [HttpPost("AddSoilData")]
         public IActionResult AddSoilData([FromBody] PlotSoilData plotSoilData)
         {
-            var response = Agrimap.Domain.Rules.PlotRule.AddSoilData(plotSoilData);
+            var response = _plotService.AddSoilData(plotSoilData);
 
             return Ok(response);
         }

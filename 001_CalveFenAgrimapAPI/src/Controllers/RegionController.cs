@@ -1,8 +1,7 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
-using CalveFen.Agrimap.Data.DataAccess;
-using CalveFen.Agrimap.Domain.Enums;
+using CalveFen.Agrimap.Application.Interfaces;
 using CalveFen.Agrimap.Domain.Models;
 
 namespace CalveFen.Agrimap.API.Controllers
@@ -12,10 +11,17 @@ namespace CalveFen.Agrimap.API.Controllers
     [Authorize]
     public class RegionController : ControllerBase
     {
+        private readonly IRegionService _regionService;
+
+        public RegionController(IRegionService regionService)
+        {
+            _regionService = regionService;
+        }
+
         [HttpGet]
         public IActionResult GetRegions()
         {
-            var regions = Agrimap.Domain.Rules.RegionRule.Regions;
+            var regions = _regionService.GetAll();
 
             return Ok(regions);
         }
@@ -23,7 +29,7 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpGet("{id}")]
         public ActionResult Get([FromRoute] int id)
         {
-            var region  = Agrimap.Domain.Rules.RegionRule.GetRegion(id);
+            var region  = _regionService.GetById(id);
 
             return Ok(region);
         }
@@ -32,7 +38,7 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpPost]
         public IActionResult Create([FromBody] Region region)
         {
-            var regions = Agrimap.Domain.Rules.RegionRule.AddRegion(region);
+            var regions = _regionService.Create(region);
 
             return Ok(regions);
         }
@@ -41,7 +47,7 @@ namespace CalveFen.Agrimap.API.Controllers
         public ActionResult Update([FromBody] Region _region)
         {
 
-            var region = Agrimap.Domain.Rules.RegionRule.UpdateRegion(_region);
+            var region = _regionService.Update(_region);
 
             return Ok(region);
         }
@@ -52,9 +58,9 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpDelete("{id}")]
         public ActionResult Delete([FromRoute] int id)
         {
-            var region = Agrimap.Domain.Rules.RegionRule.DeleteRegion(id);
+            _regionService.Delete(id);
 
-            return Ok(region);
+            return Ok();
         }
     }
 }

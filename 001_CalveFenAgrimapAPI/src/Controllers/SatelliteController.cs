@@ -47,7 +47,7 @@ namespace CalveFen.Agrimap.API.Controllers
                     if (System.IO.File.Exists(_outputJsonPath))
                     {
                         var json = await System.IO.File.ReadAllTextAsync(_outputJsonPath);
-                        var obj = JsonSerializer.Deserialize<object>(json);
+                        var obj = Newtonsoft.Json.Linq.JToken.Parse(json);
                         return Ok(obj);
                     }
                     await Task.Delay(2000);

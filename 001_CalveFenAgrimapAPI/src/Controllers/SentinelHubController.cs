@@ -46,7 +46,7 @@ namespace CalveFen.Agrimap.API.Controllers
 
             try
             {
-                parsed = JsonSerializer.Deserialize<object>(content)!;
+                parsed = Newtonsoft.Json.Linq.JToken.Parse(content);
             }
             catch
             {

@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
-using CalveFen.Agrimap.Data.DataAccess;
-using CalveFen.Agrimap.Domain.Enums;
+using CalveFen.Agrimap.Application.Interfaces;
 using CalveFen.Agrimap.Domain.Models;
 
 namespace CalveFen.Agrimap.API.Controllers
@@ -11,57 +10,64 @@ namespace CalveFen.Agrimap.API.Controllers
     [Authorize]
     public class VarietyController : ControllerBase
     {
+        private readonly IVarietyService _varietyService;
+
+        public VarietyController(IVarietyService varietyService)
+        {
+            _varietyService = varietyService;
+        }
+
         [HttpGet]
         public IActionResult Get()
         {
 
 
 
-            return Ok(CalveFen.Agrimap.Domain.Rules.VarietyRule.Varieties);
+            return Ok(_varietyService.GetAll());
         }
 
         [HttpGet("{id}")]
         public IActionResult Get([FromRoute] int id)
         {
-            return Ok(CalveFen.Agrimap.Domain.Rules.VarietyRule.GetVariety(id));
+            return Ok(_varietyService.GetById(id));
         }
 
         [HttpGet]
         [Route("GetByCulture/{id}")]
         public IActionResult GetByCulture([FromRoute] int id)
         {
-            return Ok(CalveFen.Agrimap.Domain.Rules.VarietyRule.GetVarieties(id));
+            return Ok(_varietyService.GetByCultureId(id));
         }
 
         [HttpGet("GetByCultureCode/{code}")]
         public IActionResult GetByCultureCode([FromRoute] string code)
         {
-            return Ok(CalveFen.Agrimap.Domain.Rules.VarietyRule.GetVarietiesByCultureCode(code));
+            return Ok(_varietyService.GetByCultureCode(code));
         }
 
         [HttpGet]
         [Route("GetByVarietyCode/{code}")]
         public IActionResult GetByVarietyCode([FromRoute] string code)
         {
-            return Ok(CalveFen.Agrimap.Domain.Rules.VarietyRule.GetVarietyByCode(code));
+            return Ok(_varietyService.GetByVarietyCode(code));
         }
 
         [HttpGet("VerifyExistingCode/{code}")]
         public IActionResult VerifyExistingCode([FromRoute] string code, [FromQuery] int? id)
         {
-            return Ok(CalveFen.Agrimap.Domain.Rules.VarietyRule.VerifyExistingCode(code, id));
+            return Ok(_varietyService.VerifyExistingCode(code, id));
         }
 
         [HttpPut("{id}")]
         public IActionResult Put([FromRoute] int id, [FromBody] Variety variety)
         {
-            return Ok(CalveFen.Agrimap.Domain.Rules.VarietyRule.EditVariety(variety));
+            return Ok(_varietyService.Update(variety));
         }
 
         [HttpPost]
         public IActionResult Post([FromBody] Variety variety)
         {
-            return Ok(CalveFen.Agrimap.Domain.Rules.VarietyRule.AddVariety(variety));
+            return Ok(_varietyService.Create(variety));
         }
 
 
@@ -69,7 +75,7 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpDelete("{id}")]
         public IActionResult Delete([FromRoute] int id)
         {
-            return Ok(CalveFen.Agrimap.Domain.Rules.VarietyRule.DeleteVariety(id));
+            return Ok(_varietyService.Delete(id));
         }
     }
 }

@@ -15,5 +15,13 @@ namespace CalveFen.Notifications.Data.Interfaces
 		IEnumerable<Notification> GetUserNotifications(string userId, out int total, int page = 0, bool unseenOnly = false);
 		void MarkUserNotificationsRead(string userId);
 		void MarkRead(int id);
+		/// <summary>
+		/// Builds, without storing it, a notification for the user from the data.
+		/// </summary>
+		Notification Fake(string userId, string senderId, NotificationData data);
+		/// <summary>
+		/// Stores one notification from the data for each user.
+		/// </summary>
+		void BulkCreate(IEnumerable<string> userIds, string senderId, NotificationData data);
 	}
 }

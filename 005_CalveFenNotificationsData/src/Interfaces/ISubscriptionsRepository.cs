@@ -1,3 +1,4 @@
+using CalveFen.Core.Domain;
 using CalveFen.Notifications.Domain.Models;
 
 namespace CalveFen.Notifications.Data.Interfaces
@@ -16,5 +17,9 @@ namespace CalveFen.Notifications.Data.Interfaces
 		void Subscribe(int subjectId, string userId, NotificationTypes type, string email);
 		void Unsubscribe(int subjectId, string userId, NotificationTypes type);
 		IEnumerable<Subscription> GetByUser(string userId);
+		/// <summary>
+		/// The subscriptions still on (in-app or e-mail) of the subject with this code.
+		/// </summary>
+		IEnumerable<Subscription> GetEmailSubscriptionsBySubject(NotificationSubjects subject);
 	}
 }

@@ -4,7 +4,7 @@ using CalveFen.Infra;
 using CalveFen.Infra.Brokers;
 using CalveFen.Notifications.Application.Commands;
 using CalveFen.Notifications.Data.Repositories;
-using CalveFen.Notifications.Domain.Interfaces;
+using CalveFen.Notifications.Data.Interfaces;
 using CalveFen.Notifications.Domain.Models;
 using CalveFen.Notifications.Domain.ValueObjects;
 using System;
@@ -39,21 +39,16 @@ namespace CalveFen.Notifications.API.Controllers
             {
                 // Stays an unexecuted query; ordering and paging are applied when the result is
                 // serialized.
-                IQueryable<Task> tasks = null;
+                IEnumerable<AdminTask> tasks = null;
 
                 // Obtém serviços
-                var taskRepository = HttpContext.RequestServices.get<ITaskRepository>();
+                var taskRepository = HttpContext.RequestServices.get<IAdminTasksRepository>();
 
                 // Obtém os dados
                 if (all)
-                    tasks = taskRepository.Get()
-                        .OrderBy(i => i.IsDone)
-                        .ThenBy(i => i.CreatedOn)
-                        .ThenBy(i => i.ExpectedResolutionDate)
-                        .Skip(page * limit)
-                        .Take(limit);
+                    tasks = taskRepository.GetAll(true, page + 1, limit);
                 else
-                    tasks = taskRepository.GetUnresolvedTasks(page * limit, limit);
+                    tasks = taskRepository.GetAll(false, page + 1, limit);
 
                 // Retorna os dados
                 return new ObjectResult(new NotificationResult()

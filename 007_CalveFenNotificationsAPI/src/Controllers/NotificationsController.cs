@@ -4,7 +4,7 @@ using CalveFen.Infra;
 using CalveFen.Infra.Brokers;
 using CalveFen.Notifications.Application.Commands;
 using CalveFen.Notifications.Data.Repositories;
-using CalveFen.Notifications.Domain.Interfaces;
+using CalveFen.Notifications.Data.Interfaces;
 using CalveFen.Notifications.Domain.Models;
 using CalveFen.Notifications.Domain.ValueObjects;
 using System;
@@ -30,18 +30,19 @@ namespace CalveFen.Notifications.API.Controllers
         public IActionResult GetUserNotifications([FromQuery] int page = 0,
                                                  [FromQuery] bool unseenOnly = false)
         {
-            // The page is passed straight through with a fixed size of 10, and unseenOnly does not
-            // change the query.
+            // The page is passed straight through with a fixed size of 10 (page 0: all), and
+            // unseenOnly keeps only the notifications not seen yet.
             try
             {
                 // Obtém serviços
-                var notificationsRepository = HttpContext.RequestServices.get<INotificationRepository>(true);
+                var notificationsRepository = HttpContext.RequestServices.get<INotificationsRepository>(true);
 
                 // Obtém os dados
-                var data = notificationsRepository.GetUnreadNotifications(
+                var data = notificationsRepository.GetUserNotifications(
                     HttpContext.RequestServices.GetUserId(),
+                    out _,
                     page,
-                    10
+                    unseenOnly
                 );
 
                 // Cria o resultado com base nos dados da consulta

@@ -5,7 +5,7 @@ using CalveFen.Infra.Brokers;
 using CalveFen.Notifications.API.CommandModels;
 using CalveFen.Notifications.Application.Commands;
 using CalveFen.Notifications.Data.Repositories;
-using CalveFen.Notifications.Domain.Interfaces;
+using CalveFen.Notifications.Data.Interfaces;
 using CalveFen.Notifications.Domain.Models;
 using CalveFen.Notifications.Domain.ValueObjects;
 using System;
@@ -33,10 +33,10 @@ namespace CalveFen.Notifications.API.Controllers
             try
             {
                 // Obtém serviços
-                var subjectRepository = HttpContext.RequestServices.get<ISubjectRepository>(true);
+                var subjectRepository = HttpContext.RequestServices.get<ISubjectsRepository>(true);
 
                 // Obtém os dados
-                var data = subjectRepository.Get();
+                var data = subjectRepository.GetAll();
 
                 // Retorna os dados
                 return new ObjectResult(new NotificationResult()
@@ -149,10 +149,10 @@ namespace CalveFen.Notifications.API.Controllers
             try
             {
                 // Obtém serviços
-                var subjectRepository = HttpContext.RequestServices.get<ISubjectRepository>(true);
+                var subjectRepository = HttpContext.RequestServices.get<ISubscriptionsRepository>(true);
 
                 // Obtém os dados
-                var data = subjectRepository.Get(subjectId);
+                var data = subjectRepository.GetBySubject(subjectId);
 
                 // Retorna os dados
                 return new ObjectResult(new NotificationResult()

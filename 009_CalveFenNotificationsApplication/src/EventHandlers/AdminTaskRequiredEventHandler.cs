@@ -12,18 +12,14 @@ namespace CalveFen.Notifications.Application.EventHandlers
 		/// </summary>
 		public Task Handle(AdminTaskRequiredEvent @event)
 		{
-			var data = @event.Data;
 			var adminTask = new AdminTask();
 			
-			adminTask.Title = data.Title;
-			adminTask.Descriptions = data.Descriptions;
-			adminTask.MetaData = data.MetaData;
-			adminTask.UserId = data.UserId;
-			adminTask.ItemType = data.ItemType;
-			adminTask.ItemId = data.ItemId;
-			adminTask.Username = data.Username;
+			adminTask.Title = @event.Title;
+			adminTask.Body = @event.Body;
+			adminTask.Permission = @event.Permission;
+			adminTask.Date = System.DateTime.Now;
 
-			TasksRepository.Add(adminTask);
+			TasksRepository.Create(adminTask);
 
 			return Task.FromResult(0);
 		}

@@ -10,7 +10,7 @@ namespace CalveFen.Notifications.Application.Interfaces
         void Subscribe(int subjectId, string userId, NotificationTypes type, string email);
 
         /// <summary>
-        /// Removes one subscription for this user and type.
+        /// Turns off this type on the user's subscription; the row stays.
         /// </summary>
         void Unsubscribe(int subjectId, string userId, NotificationTypes type);
 	}

@@ -4,6 +4,7 @@ namespace CalveFen.Notifications.Application.Services
 	using CalveFen.Notifications.Domain.Models;
 	using CalveFen.Core.Domain;
 	using System.Collections.Generic;
+	using System.Linq;
 
 	public partial class AdminTasksService : Service<AdminTask>, IAdminTasksService
 	{
@@ -13,7 +14,8 @@ namespace CalveFen.Notifications.Application.Services
         /// </summary>
         public IEnumerable<AdminTask> GetTasks(int page, int limit, bool all, out int count)
 		{
-			return TasksRepository.GetTasks(page, limit, all, out count);
+			count = TasksRepository.GetAll(all).Count();
+			return TasksRepository.GetAll(all, page, limit);
 		}
 
 		public void MarkDone(int id)

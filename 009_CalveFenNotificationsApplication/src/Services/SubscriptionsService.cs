@@ -14,27 +14,16 @@ namespace CalveFen.Notifications.Application.Services
 		}
 
 		/// <summary>
-		/// Nothing here checks for a match already stored, so calling twice adds two rows.
+		/// The repository turns on the flag of a row already stored, so calling twice adds no row.
 		/// </summary>
 		public void Subscribe(int subjectId, string userId, NotificationTypes type, string email)
 		{
-			var subscription = new Subscription();
-			subscription.SubjectId = subjectId;
-			subscription.UserId = userId;
-			subscription.Type = type;
-			subscription.Email = email;
-
-			SubscriptionsRepository.Add(subscription);
+			SubscriptionsRepository.Subscribe(subjectId, userId, type, email);
 		}
 
 		public void Unsubscribe(int subjectId, string userId, NotificationTypes type)
 		{
-			var subscriptions = SubscriptionsRepository.GetBySubject(subjectId);
-			// Only the first match for this user and type is removed, and the result is null when
-			// none matches.
-			Subscription subscription = subscriptions.FirstOrDefault(s => s.UserId == userId && s.Type == type);
-
-			SubscriptionsRepository.Remove(subscription);
+			SubscriptionsRepository.Unsubscribe(subjectId, userId, type);
 		}
 	}
 }

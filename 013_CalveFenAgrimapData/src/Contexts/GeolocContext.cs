@@ -6,7 +6,7 @@ using CalveFen.Agrimap.Domain.Models;
 namespace CalveFen.Agrimap.Data.Contexts
 {
     /// <summary>
-    /// Unit of work over SQL Server for the geolocation records; each DbSet below maps one entity
+    /// Unit of work over SQLite for the geolocation records; each DbSet below maps one entity
     /// type to its table.
     /// </summary>
     public class GeolocContext : DbContext
@@ -46,7 +46,18 @@ namespace CalveFen.Agrimap.Data.Contexts
         /// </summary>
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
-            optionsBuilder.UseSqlServer((Configuration.GetConnectionString("DBConnection")));
+            optionsBuilder.UseSqlite((Configuration.GetConnectionString("DBConnection")));
+        }
+
+        /// <summary>
+        /// Soft-deleted rows (DeletedAt set) are left out of every query.
+        /// </summary>
+        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        {
+            modelBuilder.Entity<CollectionCenter>().HasQueryFilter(x => x.DeletedAt == null);
+            modelBuilder.Entity<Culture>().HasQueryFilter(x => x.DeletedAt == null);
+            modelBuilder.Entity<Farm>().HasQueryFilter(x => x.DeletedAt == null);
+            modelBuilder.Entity<Farmer>().HasQueryFilter(x => x.DeletedAt == null);
         }
     }
 }

@@ -1,7 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using CalveFen.Agrimap.Data.Contexts;
 using CalveFen.Agrimap.Domain.Models;
-using CalveFen.Agrimap.Domain.ValueObjects;
 using CalveFen.Agrimap.Data.Interfaces;
 using CalveFen.Core.Domain;
 

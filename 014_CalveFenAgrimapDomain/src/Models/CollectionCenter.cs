@@ -7,4 +7,5 @@ public class CollectionCenter : Core.Domain.Model
 {
     public string? Name { get; set; }
     public string? Code { get; set; }
+    public DateTime? DeletedAt { get; set; }
 }

@@ -10,4 +10,6 @@ public class Culture : Core.Domain.Model
     public string? Code { get; set; }
 
     public ICollection<Variety>? Varieties { get; set; }
+
+    public DateTime? DeletedAt { get; set; }
 }

@@ -34,6 +34,10 @@ public class Farm : Core.Domain.Model
 
     public Ownerships? LandOwnership { get; set; }
 
+    public bool Active { get; set; }
+
+    public DateTime? DeletedAt { get; set; }
+
     /// <summary>
     /// A farm must belong to a farmer, while every administrative area and the nursery are
     /// optional.

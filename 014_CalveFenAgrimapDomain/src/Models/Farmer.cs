@@ -73,4 +73,5 @@ public class Farmer : Core.Domain.Model
     public DateTime? LastUpdateDate { get; set; }
     public string? LastUpdateUserId { get; set; }
     public string? LastUpdateUserName { get; set; }
+    public DateTime? DeletedAt { get; set; }
 }

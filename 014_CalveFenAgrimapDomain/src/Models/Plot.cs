@@ -86,11 +86,11 @@ public class Plot : Core.Domain.Model
     public int? CultureId { get; set; }
     public Culture Culture { get; set; }
 
-    [ForeignKey(nameof(Variety))]
+    [ForeignKey(nameof(ExpectedVariety))]
     public int? ExpectedVarietyId { get; set; }
     public Variety ExpectedVariety { get; set; }
 
-    [ForeignKey(nameof(Variety))]
+    [ForeignKey(nameof(PlantedVariety))]
     public int? PlantedVarietyId { get; set; }
     public Variety PlantedVariety { get; set; }
 

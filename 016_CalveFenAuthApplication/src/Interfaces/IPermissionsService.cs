@@ -11,7 +11,7 @@ namespace CalveFen.Auth.Application.Interfaces
         IEnumerable<Permission> GetAll();
         Permission Delete(int id);
         Dictionary<PermissionGroup, List<Permission>> GetAllGrouped();
-        IEnumerable<Permission> GetForUser(string userId,  PermissionGroup? group);
+        IEnumerable<Permission> GetForUser(string userId,  PermissionGroup? group = null);
         void AddRolePermission(int permissionId, string roleId);
         void RemoveRolePermission(int permissionId, string roleId);
         Dictionary<PermissionGroup, List<Permission>> GetByRoleGrouped(string id);

@@ -12,7 +12,7 @@ namespace CalveFen.Auth.Application.Interfaces
         User GetById(string id);
         User GetByUsername(string loginModelUsername);
         Task<IdentityResult> Create(User user);
-        Task<IdentityResult> Update(string id, User user, string password);
+        Task<IdentityResult> Update(string id, User user, string password = null);
         void Delete(string id);
         void SaveRefreshToken(RefreshToken refreshToken, RefreshToken old);
         RefreshToken GetLastRefreshToken(string userId, string connectionId);

@@ -36,7 +36,7 @@ namespace CalveFen.Auth.Application.Services
             if (user == null)
                 return null;
 
-            if (!VerifyPasswordHash(password, user.PasswordHash, user.SecurityStamp))
+            if (!_userManager.CheckPasswordAsync(user, password).Result)
                 return null;
 
             return user;
@@ -204,7 +204,7 @@ namespace CalveFen.Auth.Application.Services
             }
             else
             {
-                return search.ToLower()!;
+                return (search + ".1").ToLower();
             }
         }
     }

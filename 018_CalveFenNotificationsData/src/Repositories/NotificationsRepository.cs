@@ -4,7 +4,7 @@ using CalveFen.Notifications.Domain.Models;
 
 namespace CalveFen.Notifications.Data.Repositories;
 
-public class NotificationsRepository : Repository<Notification>, INotificationsRepository
+public partial class NotificationsRepository : Repository<Notification>, INotificationsRepository
 {
     private readonly NotificationsContext _context;
     

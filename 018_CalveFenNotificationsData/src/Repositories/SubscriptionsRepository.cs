@@ -4,7 +4,7 @@ using CalveFen.Notifications.Domain.Models;
 
 namespace CalveFen.Notifications.Data.Repositories
 {
-    public class SubscriptionsRepository : ISubscriptionsRepository
+    public partial class SubscriptionsRepository : ISubscriptionsRepository
     {
         private readonly NotificationsContext _context;
 

@@ -9,9 +9,10 @@ namespace CalveFen.Core.Bus;
 
 /// <summary>
 /// The broker side of the bus: one connection per bus, every queue named after the event, request
-/// or reply type it carries.
+/// or reply type it carries. Disposing it (when its program stops) closes the connection, so its
+/// consumers stop taking messages.
 /// </summary>
-public sealed partial class RabbitMQBus
+public sealed partial class RabbitMQBus : IDisposable
 {
     public static BusSettings Settings { get; } = new();
 
@@ -78,5 +79,10 @@ public sealed partial class RabbitMQBus
             Thread.Sleep(50);
         }
         throw new TimeoutException($"No response to {requestName} within {ResponseTimeout}");
+    }
+
+    public void Dispose()
+    {
+        if (_connection.IsValueCreated) _connection.Value.Dispose();
     }
 }

@@ -1,0 +1,14 @@
+namespace CalveFen.Notifications.Application.Services
+{
+	using CalveFen.Notifications.Data.Interfaces;
+
+	public partial class SubscriptionsService
+	{
+		private ISubscriptionsRepository SubscriptionsRepository { get; }
+
+		public SubscriptionsService(ISubscriptionsRepository subscriptionsRepository)
+		{
+			SubscriptionsRepository = subscriptionsRepository;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using CalveFen.Agrimap.Domain.Models;
+using CalveFen.Core.Domain;
+
+namespace CalveFen.Agrimap.Data.Interfaces
+{
+    /// <summary>
+    /// The shared repository contract for nurseries; nothing of its own.
+    /// </summary>
+    public interface INurseryRepository : IRepository<Nursery>
+    {
+    }
+}
