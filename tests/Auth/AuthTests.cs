@@ -170,10 +170,14 @@ public class AuthTests(AuthProgram auth)
         }));
         var regions = (await Send(auth.Root, Get, $"api/Users/{userId}/GetRegions")).AsArray().Select(r => (int)r["RegionId"]).Order();
         Assert.Equal([3, 5], regions);
+        IEnumerable<int> RegionsOf(JsonNode u) => u["UserRegions"].AsArray().Select(r => (int)r["RegionId"]).Order();
+        Assert.Equal([3, 5], RegionsOf(await Send(auth.Root, Get, $"api/Users/{userId}")));
         Assert.Equal(200, await Status(auth.Root, Delete, $"api/Users/{userId}/DenyRegionAccess/5"));
+        Assert.Equal([3], RegionsOf(await Send(auth.Root, Get, $"api/Users/{userId}")));
 
         var tokens = await auth.SignIn(user["Username"].ToString(), "21650000005");
         Assert.Equal(["3"], Claims(tokens)["RegionId"]);
+        Assert.Equal([3], RegionsOf(await Send(auth.As(tokens), Get, "api/Users/userinfo")));
         var mine = (await Send(auth.As(tokens), Get, "api/Users/GetRegions")).AsArray().Single();
         Assert.Equal((3, "Nabeul"), ((int)mine["RegionId"], mine["Region"].ToString()));
         Assert.Equal(403, await Status(auth.As(tokens), Post, "api/Users/GrantRegionAccess", Array.Empty<object>()));

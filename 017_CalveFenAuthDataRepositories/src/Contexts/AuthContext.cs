@@ -35,5 +35,6 @@ public class AuthContext : IdentityDbContext<User>
         modelBuilder.Entity<UserPermissions>().HasKey(up => new { up.UserId, up.PermissionId });
         modelBuilder.Entity<PermissionsRoles>().HasKey(pr => new { pr.PermissionId, pr.RoleId });
         modelBuilder.Entity<RefreshToken>().HasKey(rt => rt.Token);
+        modelBuilder.Entity<User>().Navigation(u => u.UserRegions).AutoInclude();
     }
 }
