@@ -24,6 +24,7 @@ public class FarmerTests : IDisposable
         // within which the filter and paging apply; TotalItems counts before paging.
         var engineer = _agrimap.As("eng-1", isEngineer: true);
         Assert.Equal(["Ali", "Sami"], (await engineer.Get("/api/Farmer?SortColumn=firstName"))["items"].Names("firstName"));
+        Assert.Equal(["Sami", "Ali"], (await engineer.Get("/api/Farmer?sortColumn=fullName&SortDirection=desc"))["items"].Names("firstName"));
         Assert.Equal(2, (int)await engineer.Get("/api/Farmer/FarmerCount"));
         var regional = _agrimap.As("boss", isEngineer: false, north);
         Assert.Equal(2, (int)await regional.Get("/api/Farmer/FarmerCount"));

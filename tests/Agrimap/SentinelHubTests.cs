@@ -1,5 +1,7 @@
+using System.Buffers.Binary;
 using System.Diagnostics;
 using System.Net;
+using System.Net.Http.Json;
 using CalveFen.Tests.Common;
 using Xunit;
 
@@ -54,13 +56,15 @@ public class SentinelHubTests : IDisposable
         Assert.All(scenes, s => Assert.True((double)s["properties"]["eo:cloud_cover"] < 50));
         Assert.All(scenes, s => Assert.StartsWith("2024-03-", (string)s["properties"]["datetime"]));
 
-        var render = await api.Post("/api/SentinelHub/render", new
+        using var render = await api.PostAsJsonAsync("/api/SentinelHub/render", new
         {
             input = new { bounds = new { bbox = Bbox }, data = new[] { new { type = "sentinel-2-l2a" } } },
             output = new { width = 32, height = 16 }
         });
-        Assert.True((bool)render["ok"]);
-        Assert.Contains("PNG", (string)render["text"]);
+        Assert.Equal("image/png", render.Content.Headers.ContentType.MediaType);
+        var image = await render.Content.ReadAsByteArrayAsync();
+        Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 0x0D, 0x0A, 0x1A, 0x0A }, image[..8]);
+        Assert.Equal((32, 16), (BinaryPrimitives.ReadInt32BigEndian(image.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(image.AsSpan(20))));
 
         var stats = await api.Post("/api/SentinelHub/stats", new
         {

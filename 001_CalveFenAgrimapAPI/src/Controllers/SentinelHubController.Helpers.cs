@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
 using Newtonsoft.Json.Linq;
 
@@ -6,6 +7,11 @@ namespace CalveFen.Agrimap.API.Controllers
     public partial class SentinelHubController
     {
         private readonly IConfiguration _cfg;
+
+        /// <summary>
+        /// The imagery service's last answer when it was an image (its bytes and content type), else null.
+        /// </summary>
+        private FileContentResult? _image;
 
         public SentinelHubController(IConfiguration cfg)
         {

@@ -41,6 +41,8 @@ namespace CalveFen.Agrimap.API.Controllers
             var url = CombineShUrl("/api/v1/process");
 
             var (content, status) = await PostShAsync(url, json, token);
+            if (_image != null)
+                return _image;
 
             object parsed;
 
@@ -87,6 +89,8 @@ namespace CalveFen.Agrimap.API.Controllers
                     msg.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
                 var resp = await http.SendAsync(msg);
+                if (resp.Content.Headers.ContentType?.MediaType?.StartsWith("image/") == true)
+                    _image = File(await resp.Content.ReadAsByteArrayAsync(), resp.Content.Headers.ContentType.MediaType);
                 string content = await resp.Content.ReadAsStringAsync();
                 return (content, resp.StatusCode);
             }
