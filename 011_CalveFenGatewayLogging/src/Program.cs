@@ -19,21 +19,22 @@ namespace CalveFen.Gateway
                 .ConfigureWebHostDefaults(webBuilder => webBuilder
                     .ConfigureServices((context, services) =>
                     {
-                        // The logging middleware takes the context in its constructor, so it lives as
-                        // long as the program.
+                        // The logging middleware takes the context in its constructor, so it is made for
+                        // each request with a context of its own: two requests never share one.
                         services.AddDbContext<GatewayContext>(
-                            options => options.UseSqlite(context.Configuration.GetConnectionString("DBConnection")),
-                            ServiceLifetime.Singleton);
+                            options => options.UseSqlite(context.Configuration.GetConnectionString("DBConnection")));
                         services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
                             .AddJwtBearerFromSettings(context.Configuration);
                         services.AddReverseProxy().LoadFromConfig(context.Configuration.GetSection("ReverseProxy"));
                     })
                     .Configure(app =>
                     {
-                        app.ApplicationServices.GetRequiredService<GatewayContext>().Database.EnsureCreated();
+                        using (var scope = app.ApplicationServices.CreateScope())
+                            scope.ServiceProvider.GetRequiredService<GatewayContext>().Database.EnsureCreated();
                         app.UseRouting();
                         app.UseAuthentication();
-                        app.UseMiddleware<RequestLoggingMiddleware>();
+                        app.Use(next => http => new RequestLoggingMiddleware(next,
+                            http.RequestServices.GetRequiredService<GatewayContext>()).Invoke(http));
                         app.UseEndpoints(endpoints => endpoints.MapReverseProxy());
                     }));
     }

@@ -99,5 +99,15 @@ public class GatewayTests(BackEnd backEnd) : IClassFixture<BackEnd>
         Assert.Equal("POST", log.Method);
         Assert.Contains("gateway", log.Params);
         Assert.InRange(log.Date, before, DateTime.Now);
+
+        // Changes sent at once are each logged, round after round.
+        bool Logged(List<RequestLog> logs, string n) => logs.Count(l => (l.Data ?? "").Contains($"\"{n}\"")) == 1;
+        for (var round = 0; round < 4; round++)
+        {
+            var names = Enumerable.Range(0, 8).Select(i => $"{name} round {round} at once {i}").ToList();
+            await Task.WhenAll(names.Select(n => gateway.PostAsJsonAsync("/agrimap/api/Nursery", new { name = n, code = "L3" })));
+            var logged = await NotificationsProgram.Eventually(() => Task.FromResult(backEnd.Logs()), logs => names.All(n => Logged(logs, n)));
+            Assert.All(names, n => Assert.True(Logged(logged, n), n));
+        }
     }
 }
