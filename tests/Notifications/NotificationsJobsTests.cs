@@ -58,6 +58,9 @@ public class NotificationsJobsTests(NotificationsProgram notifications)
         Assert.Equal("/farms/2", (string)notification["link"]);
         Assert.Equal("Plot 2 changed", (string)notification["body"]);
 
+        var other = notifications.As(Guid.NewGuid().ToString());
+        Assert.False((bool)(await Send(other, HttpMethod.Put, $"api/Notifications/markRead/{notification["id"]}"))["success"]);
+        Assert.Equal(3, Data(await Get(user, "api/Notifications?unseenOnly=true")).Count);
         Assert.True((bool)(await Send(user, HttpMethod.Put, $"api/Notifications/markRead/{notification["id"]}"))["success"]);
         Assert.Equal(2, Data(await Get(user, "api/Notifications?unseenOnly=true")).Count);
         Assert.Equal(3, Data(await Get(user, "api/Notifications")).Count);

@@ -1,5 +1,6 @@
 namespace CalveFen.Notifications.Application.Handlers
 {
+	using System;
 	using System.Threading;
 	using System.Threading.Tasks;
 	using CalveFen.Notifications.Application.Commands;
@@ -19,8 +20,14 @@ namespace CalveFen.Notifications.Application.Handlers
 			_httpContextAccessor = httpContextAccessor;
 		}
 
+		/// <summary>
+		/// Only the signed-in user's own notification is marked; any other id is refused.
+		/// </summary>
 		public Task<bool> Handle(MarkNotificationReadCommand request, CancellationToken cancellationToken)
 		{
+			var notification = _notificationsService.GetById(request.NotificationId);
+			if (notification == null || notification.UserId != _httpContextAccessor.HttpContext.User.FindFirst("UserId")?.Value)
+				throw new ArgumentException("Notification not found");
 			_notificationsService.MarkRead(request.NotificationId);
 
 			return Task.FromResult(true);
