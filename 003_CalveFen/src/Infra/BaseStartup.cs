@@ -85,9 +85,10 @@ public abstract class BaseStartup<T> where T : DbContext
             c.IncludeXmlComments(Assembly.GetExecutingAssembly());
         });
 
-        // This builds a second provider just to migrate at startup; migration runs before the app
-        // serves requests and a failure aborts startup.
-        var context = services.BuildServiceProvider().GetRequiredService<T>();
+        // This builds a second provider just to migrate at startup, disposed with its context once
+        // done; migration runs before the app serves requests and a failure aborts startup.
+        using var provider = services.BuildServiceProvider();
+        var context = provider.GetRequiredService<T>();
         context.Database.Migrate();
     }
 
