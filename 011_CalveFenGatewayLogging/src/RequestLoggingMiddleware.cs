@@ -34,7 +34,8 @@ namespace CalveFen.Gateway.Logging
 
                 var claims = httpContext.User.Claims;
 
-                if (httpContext.Request.Method != "GET" && httpContext.Request.Headers.Any(h => h.Key == "Authorization"))
+                if (httpContext.Request.Method != "GET" && httpContext.Request.Headers.Any(h => h.Key == "Authorization")
+                    && httpContext.User.Identity?.IsAuthenticated == true)
                 {
                     var readStream = new StreamReader(httpContext.Request.Body, Encoding.UTF8);
                     // Log request

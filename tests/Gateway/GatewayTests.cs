@@ -88,6 +88,8 @@ public class GatewayTests(BackEnd backEnd) : IClassFixture<BackEnd>
         Assert.Equal(HttpStatusCode.OK, (await gateway.PostAsJsonAsync("/agrimap/api/Nursery?source=gateway", new { name, code = "L1" })).StatusCode);
         await gateway.GetAsync("/agrimap/api/Nursery?read=" + name);
         await backEnd.Gateway.Client.PostAsJsonAsync("/agrimap/api/Nursery", new { name = name + " anonymous", code = "L2" });
+        var forged = backEnd.Gateway.ClientWithToken(token[..^4] + "AAAA");
+        Assert.Equal(HttpStatusCode.Unauthorized, (await forged.PostAsJsonAsync("/agrimap/api/Nursery", new { name = name + " forged", code = "L4" })).StatusCode);
 
         var logs = backEnd.Logs().Where(l => (l.Data ?? "").Contains(name) || l.Params.Contains(name)).ToList();
         var log = Assert.Single(logs);
