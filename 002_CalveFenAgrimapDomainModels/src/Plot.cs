@@ -75,11 +75,11 @@ namespace CalveFen.Agrimap.Domain.Models
         /// <summary>
         /// Both variety keys point at Variety, so the mapping must tell the two relations apart.
         /// </summary>
-        [ForeignKey("Variety")]
+        [ForeignKey("ExpectedVariety")]
         public int? ExpectedVarietyId { get; set; }
         public Variety? ExpectedVariety { get; set; }
 
-        [ForeignKey("Variety")]
+        [ForeignKey("PlantedVariety")]
         public int? PlantedVarietyId { get; set; }
         public Variety? PlantedVariety { get; set; }
 

@@ -25,11 +25,21 @@ public class NdviTests : IDisposable
     public void Dispose() => _agrimap.Dispose();
 
     [Theory]
-    [InlineData("Ndvi")]
-    [InlineData("Satellite")]
-    public async Task StartAnswersTheNdviComputedFromTheBandsAndHealthListsTheImage(string controller)
+    [InlineData("Ndvi", 0)]
+    [InlineData("Satellite", 0)]
+    [InlineData("Ndvi", 200_000)]
+    [InlineData("Satellite", 200_000)]
+    public async Task StartAnswersTheNdviComputedFromTheBandsAndHealthListsTheImage(string controller, int warnings)
     {
+        // A script that writes more warnings to standard error than a pipe holds, before its answer.
+        if (warnings > 0)
+        {
+            File.Move(Path.Combine(Folder, "ndvi_free.py"), Path.Combine(Folder, "ndvi_stand_in.py"));
+            File.WriteAllText(Path.Combine(Folder, "ndvi_free.py"),
+                $"import runpy, sys\nsys.stderr.write('w' * {warnings})\nrunpy.run_path('ndvi_stand_in.py', run_name='__main__')\n");
+        }
         var api = _agrimap.As("admin");
+        api.Timeout = TimeSpan.FromSeconds(30);
         var bands = JsonNode.Parse(File.ReadAllText(Path.Combine(Folder, "bands.json")));
         double red = (double)bands["red"][1][3], nir = (double)bands["nir"][1][3];
 

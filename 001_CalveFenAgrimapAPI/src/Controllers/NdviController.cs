@@ -57,12 +57,14 @@ namespace CalveFen.Agrimap.API.Controllers
                 RedirectStandardError = true
             };
 
-            var p = Process.Start(psi);
+            using var p = Process.Start(psi);
             if (p == null)
                 return StatusCode(500, "Impossible de démarrer le script");
 
+            // Both pipes are read at once, so a script that fills one cannot block on it.
+            var stderrRead = p.StandardError.ReadToEndAsync();
             var stdout = await p.StandardOutput.ReadToEndAsync();
-            var stderr = await p.StandardError.ReadToEndAsync();
+            var stderr = await stderrRead;
             p.WaitForExit();
 
             if (p.ExitCode != 0)

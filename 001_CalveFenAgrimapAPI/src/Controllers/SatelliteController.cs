@@ -34,8 +34,10 @@ namespace CalveFen.Agrimap.API.Controllers
             try
             {
                 using var p = Process.Start(psi)!;
+                // Both pipes are read at once, so a script that fills one cannot block on it.
+                var stderrRead = p.StandardError.ReadToEndAsync();
                 var stdout = await p.StandardOutput.ReadToEndAsync();
-                var stderr = await p.StandardError.ReadToEndAsync();
+                var stderr = await stderrRead;
                 await p.WaitForExitAsync();
 
                 if (p.ExitCode != 0)

@@ -4,7 +4,6 @@ using CalveFen.Agrimap.Domain.Models;
 using CalveFen.Agrimap.Domain.Repositories;
 using CalveFen.Core.Domain;
 using System.Linq;
-using System.Text.RegularExpressions;
 
 namespace CalveFen.Agrimap.Application.Services
 {
@@ -42,9 +41,8 @@ namespace CalveFen.Agrimap.Application.Services
         /// </summary>
         public bool VerifyExistingCin(string cin, int? id)
         {
-            // The pattern is anchored at both ends, so it only changes a value that is entirely
-            // two word runs joined by a single slash. Any other value is compared unchanged.
-            var newCin = Regex.Replace(cin, @"^\w+/\w+$", "");
+            // Compared as given, as the number is stored, slashes included.
+            var newCin = cin;
             return Ctx.Repository<IFarmerRepository>().Query().Any(f => f.Cin == newCin && (id == null || f.Id != id));
         }
 
