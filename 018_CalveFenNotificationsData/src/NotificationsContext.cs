@@ -12,6 +12,9 @@ namespace CalveFen.Notifications.Data;
 /// </summary>
 public class NotificationsContext : DbContext
 {
+    // One logger factory for every context, so EF keeps one internal service provider for them all.
+    private static readonly ILoggerFactory DebugLoggerFactory = LoggerFactory.Create(builder => builder.AddDebug());
+
     private IConfiguration Configuration { get; }
 
     public DbSet<Notification> Notifications { get; set; }
@@ -27,7 +30,7 @@ public class NotificationsContext : DbContext
     protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder) 
         => optionsBuilder
             .UseSqlite(Configuration.GetConnectionString("DBConnection"))
-            .UseLoggerFactory(LoggerFactory.Create(builder => builder.AddDebug()));
+            .UseLoggerFactory(DebugLoggerFactory);
 
     protected override void OnModelCreating(ModelBuilder modelBuilder)
     {

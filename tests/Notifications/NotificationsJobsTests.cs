@@ -2,9 +2,14 @@ using System.Net;
 using System.Text.Json.Nodes;
 using CalveFen.Core.Domain;
 using CalveFen.Core.Events;
+using CalveFen.Notifications.Application.Hubs;
+using CalveFen.Notifications.Data;
 using CalveFen.Notifications.Domain.Events;
 using CalveFen.Tests.Common;
+using Microsoft.AspNetCore.SignalR;
 using Microsoft.AspNetCore.SignalR.Client;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 using static CalveFen.Tests.Notifications.NotificationsProgram;
 
@@ -68,6 +73,21 @@ public class NotificationsJobsTests(NotificationsProgram notifications)
         Assert.True((bool)(await Send(user, HttpMethod.Put, "api/Notifications/markAllRead"))["success"]);
         Assert.Empty(Data(await Get(user, "api/Notifications?unseenOnly=true")));
         Assert.Equal(3, Data(await Get(user, "api/Notifications?page=1")).Count);
+
+        // With its table gone the list fails, and says so by its status, without the exception's details.
+        using var scope = notifications.Program.Services.CreateScope();
+        var database = scope.ServiceProvider.GetRequiredService<NotificationsContext>().Database;
+        database.ExecuteSqlRaw("ALTER TABLE Notifications RENAME TO NotificationsAway");
+        try
+        {
+            var failed = await Get(user, "api/Notifications");
+            Assert.Equal((500, false), ((int)failed["httpStatus"], (bool)failed["success"]));
+            Assert.Equal((null, "An unexpected error occurred."), ((string)failed["serviceMessages"][0]["description"], (string)failed["message"]));
+        }
+        finally
+        {
+            database.ExecuteSqlRaw("ALTER TABLE NotificationsAway RENAME TO Notifications");
+        }
     }
 
     [Fact]
@@ -127,9 +147,20 @@ public class NotificationsJobsTests(NotificationsProgram notifications)
             .WithUrl(notifications.Program.Url + "/hubs/notifications", o => o.AccessTokenProvider = () => Task.FromResult(token))
             .Build();
 
-        await using var signedIn = Connect(Tokens.For("hub-user", "hub-user"));
+        await using var signedIn = Connect(Tokens.For("hub-user-id", "hub-user", roles: ["Admin"]));
+        var toUser = new TaskCompletionSource<string>();
+        var toRole = new TaskCompletionSource<string>();
+        signedIn.On<string>("toUser", m => toUser.TrySetResult(m));
+        signedIn.On<string>("toRole", m => toRole.TrySetResult(m));
         await signedIn.StartAsync();
         Assert.Equal(HubConnectionState.Connected, signedIn.State);
+
+        // The connection joins the group of its user id and of each of its roles.
+        var hub = notifications.Program.Services.GetRequiredService<IHubContext<NotificationsHub>>();
+        await hub.Clients.Group("hub-user-id").SendAsync("toUser", "for the user");
+        await hub.Clients.Group("Admin").SendAsync("toRole", "for the admins");
+        Assert.Equal("for the user", await toUser.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+        Assert.Equal("for the admins", await toRole.Task.WaitAsync(TimeSpan.FromSeconds(10)));
 
         await using var anonymous = Connect(null);
         var refused = await Assert.ThrowsAsync<HttpRequestException>(() => anonymous.StartAsync());

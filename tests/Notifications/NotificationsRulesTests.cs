@@ -20,7 +20,8 @@ public class NotificationsRulesTests(NotificationsProgram notifications)
         Assert.Equal(HttpStatusCode.Unauthorized, (await notifications.Program.Client.GetAsync("api/AdminTasks")).StatusCode);
 
         var unknown = await Send(notifications.As("root", "SuperAdmin"), HttpMethod.Patch, "api/AdminTasks/markdone/987654");
-        Assert.False((bool)unknown["success"]);
+        Assert.Equal((500, false), ((int)unknown["httpStatus"], (bool)unknown["success"]));
+        Assert.Equal((null, "An unexpected error occurred."), ((string)unknown["serviceMessages"][0]["description"], (string)unknown["message"]));
     }
 
     [Fact]

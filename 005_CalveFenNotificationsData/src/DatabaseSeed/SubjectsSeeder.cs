@@ -13,13 +13,13 @@ namespace CalveFen.Notifications.Data.DatabaseSeed
         /// </summary>
         public static void Seed(NotificationsContext context, IEventBus bus)
         {
-            // These keys are what Find looks up. Each one must match the key of the stored subject
-            // it guards, or that subject's check will not find the existing row.
-            int CommunityMgrID = 0;
-            int RihanasStyleID = 0;
-            int JohnCenasStyleID = 0;
-            int AlexsStyleID = 0;
-            int SamsShortsManagementID = 0;
+            // These keys are what Find looks up: the keys the subjects get when they are inserted in
+            // this order into an empty table, so a later run finds each existing row.
+            int CommunityMgrID = 1;
+            int RihanasStyleID = 2;
+            int JohnCenasStyleID = 3;
+            int AlexsStyleID = 4;
+            int SamsShortsManagementID = 5;
 
             // Find checks entities already tracked by the context before it queries the database.
             var entity = context.Subjects.Find(CommunityMgrID);

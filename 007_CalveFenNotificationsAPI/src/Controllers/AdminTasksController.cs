@@ -21,6 +21,9 @@ namespace CalveFen.Notifications.API.Controllers
     [Authorize(Roles = "SuperAdmin")]
     public class AdminTasksController: ControllerBase
     {
+        // What a client is told of an exception; the exception itself goes to the log.
+        private const string UnexpectedError = "An unexpected error occurred.";
+
         /// <summary>
         /// Obtém uma lista de tarefas do usuário registradas
         /// </summary>
@@ -33,8 +36,7 @@ namespace CalveFen.Notifications.API.Controllers
                                       [FromQuery] int limit = 10,
                                       [FromQuery] bool all = false)
         {
-            // Any exception becomes a 500 response whose body carries the exception message and
-            // stack trace.
+            // Any exception is logged and becomes a 500 response with a generic message.
             try
             {
                 // Stays an unexecuted query; ordering and paging are applied when the result is
@@ -59,11 +61,12 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
-                // Unlike MarkDone, this handler sets an explicit 500 status.
+                HttpContext.RequestServices.get<ILogger<AdminTasksController>>().LogError(ex, "Request failed");
+                // Like MarkDone, this handler sets an explicit 500 status.
                 return new ObjectResult(new NotificationResult()
                 {
                     Success = false,
-                    Message = ex.Message,
+                    Message = UnexpectedError,
                     ServiceMessages = new System.Collections.Generic.List<ServiceMessage>()
                     {
                         new ServiceMessage()
@@ -71,8 +74,7 @@ namespace CalveFen.Notifications.API.Controllers
                             // HResult is sent as text so the code can be compared in the same
                             // string field that other service messages use.
                             Code = ex.HResult.ToString(),
-                            Message = ex.Message,
-                            Description = ex.StackTrace
+                            Message = UnexpectedError
                         }
                     }
                 })
@@ -91,8 +93,8 @@ namespace CalveFen.Notifications.API.Controllers
         [HttpPatch("markdone/{id}")]
         public IActionResult MarkDone([FromRoute] int id)
         {
-            // Failures caught here return the default status of ObjectResult, 200, with Success
-            // false, so clients must check Success rather than the HTTP status.
+            // Failures caught here return 500 with Success false; a command that fails keeps the
+            // default status of ObjectResult, 200, with Success false.
             try
             {
                 // Obtém serviços
@@ -115,22 +117,23 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
+                HttpContext.RequestServices.get<ILogger<AdminTasksController>>().LogError(ex, "Request failed");
                 return new ObjectResult(new NotificationResult()
                 {
                     Success = false,
-                    Message = ex.Message,
+                    Message = UnexpectedError,
                     ServiceMessages = new System.Collections.Generic.List<ServiceMessage>()
                     {
                         new ServiceMessage()
                         {
-                            // The stack trace travels in Description, so server internals reach
-                            // the caller.
                             Code = ex.HResult.ToString(),
-                            Message = ex.Message,
-                            Description = ex.StackTrace
+                            Message = UnexpectedError
                         }
                     }
-                });
+                })
+                {
+                    StatusCode = 500
+                };
             }
         }
     }

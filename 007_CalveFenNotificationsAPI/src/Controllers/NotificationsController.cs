@@ -20,6 +20,9 @@ namespace CalveFen.Notifications.API.Controllers
     [Authorize]
     public class NotificationsController : ControllerBase
     {
+        // What a client is told of an exception; the exception itself goes to the log.
+        private const string UnexpectedError = "An unexpected error occurred.";
+
         /// <summary>
         /// Obtém a lista de notificações de usuário em ordem de data
         /// </summary>
@@ -58,12 +61,12 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
-                // No StatusCode is set here, so errors reach the client with status 200 and
-                // Success false.
+                HttpContext.RequestServices.get<ILogger<NotificationsController>>().LogError(ex, "Request failed");
+                // Errors reach the client with status 500 and Success false.
                 return new ObjectResult(new NotificationResult()
                 {
                     Success = false,
-                    Message = ex.Message,
+                    Message = UnexpectedError,
                     ServiceMessages = new System.Collections.Generic.List<ServiceMessage>()
                     {
                         new ServiceMessage()
@@ -71,11 +74,13 @@ namespace CalveFen.Notifications.API.Controllers
                             // The exception HResult is returned as a decimal string, for example
                             // -2146233088.
                             Code = ex.HResult.ToString(),
-                            Message = ex.Message,
-                            Description = ex.StackTrace
+                            Message = UnexpectedError
                         }
                     }
-                });
+                })
+                {
+                    StatusCode = 500
+                };
             }
         }
 
@@ -119,19 +124,19 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
+                HttpContext.RequestServices.get<ILogger<NotificationsController>>().LogError(ex, "Request failed");
                 // A thrown exception produces 500 here, whereas a failure reported through
                 // result.IsValid keeps the status chosen above.
                 return new ObjectResult(new NotificationResult()
                 {
                     Success = false,
-                    Message = ex.Message,
+                    Message = UnexpectedError,
                     ServiceMessages = new System.Collections.Generic.List<ServiceMessage>()
                     {
                         new ServiceMessage()
                         {
                             Code = ex.HResult.ToString(),
-                            Message = ex.Message,
-                            Description = ex.StackTrace
+                            Message = UnexpectedError
                         }
                     }
                 })
@@ -180,10 +185,11 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
+                HttpContext.RequestServices.get<ILogger<NotificationsController>>().LogError(ex, "Request failed");
                 return new ObjectResult(new NotificationResult()
                 {
                     Success = false,
-                    Message = ex.Message,
+                    Message = UnexpectedError,
                     ServiceMessages = new System.Collections.Generic.List<ServiceMessage>()
                     {
                         new ServiceMessage()
@@ -191,8 +197,7 @@ namespace CalveFen.Notifications.API.Controllers
                             // The same HResult-to-string convention is used in every controller,
                             // so clients can parse it the same way everywhere.
                             Code = ex.HResult.ToString(),
-                            Message = ex.Message,
-                            Description = ex.StackTrace
+                            Message = UnexpectedError
                         }
                     }
                 })

@@ -21,6 +21,9 @@ namespace CalveFen.Notifications.API.Controllers
     [Authorize]
     public class SubjectsController : ControllerBase
     {
+        // What a client is told of an exception; the exception itself goes to the log.
+        private const string UnexpectedError = "An unexpected error occurred.";
+
         /// <summary>
         /// Obtém a lista de assuntos
         /// </summary>
@@ -46,19 +49,19 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
-                // The error body includes the stack trace together with a 500 status.
+                HttpContext.RequestServices.get<ILogger<SubjectsController>>().LogError(ex, "Request failed");
+                // The error body carries a generic message, with a 500 status.
                 return new ObjectResult(new NotificationResult()
                 {
                     Success = false,
-                    Message = ex.Message,
+                    Message = UnexpectedError,
                     ServiceMessages = new System.Collections.Generic.List<ServiceMessage>()
                     {
                         new ServiceMessage()
                         {
                             // Code holds the HResult as text, matching the other endpoints.
                             Code = ex.HResult.ToString(),
-                            Message = ex.Message,
-                            Description = ex.StackTrace
+                            Message = UnexpectedError
                         }
                     }
                 })
@@ -109,12 +112,13 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
+                HttpContext.RequestServices.get<ILogger<SubjectsController>>().LogError(ex, "Request failed");
                 // Exceptions from deserialized input and from the broker both end up in this
                 // handler.
                 return new ObjectResult(new NotificationResult()
                 {
                     Success = false,
-                    Message = ex.Message,
+                    Message = UnexpectedError,
                     ServiceMessages = new System.Collections.Generic.List<ServiceMessage>()
                     {
                         new ServiceMessage()
@@ -122,8 +126,7 @@ namespace CalveFen.Notifications.API.Controllers
                             // Message appears both at the top level and here, so clients reading
                             // either field get the same text.
                             Code = ex.HResult.ToString(),
-                            Message = ex.Message,
-                            Description = ex.StackTrace
+                            Message = UnexpectedError
                         }
                     }
                 })
@@ -162,22 +165,25 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
-                // This handler sets no StatusCode, so failures return 200 with Success false.
+                HttpContext.RequestServices.get<ILogger<SubjectsController>>().LogError(ex, "Request failed");
+                // Failures return 500 with Success false.
                 return new ObjectResult(new NotificationResult()
                 {
                     Success = false,
-                    Message = ex.Message,
+                    Message = UnexpectedError,
                     ServiceMessages = new System.Collections.Generic.List<ServiceMessage>()
                     {
                         new ServiceMessage()
                         {
                             // HResult is sent as a string, as in the other handlers.
                             Code = ex.HResult.ToString(),
-                            Message = ex.Message,
-                            Description = ex.StackTrace
+                            Message = UnexpectedError
                         }
                     }
-                });
+                })
+                {
+                    StatusCode = 500
+                };
             }
         }
 
@@ -224,20 +230,19 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
+                HttpContext.RequestServices.get<ILogger<SubjectsController>>().LogError(ex, "Request failed");
                 // A null body throws on the first property access and lands here with status 500.
                 return new ObjectResult(new NotificationResult()
                 {
                     Success = false,
-                    Message = ex.Message,
+                    Message = UnexpectedError,
                     ServiceMessages = new System.Collections.Generic.List<ServiceMessage>()
                     {
                         new ServiceMessage()
                         {
-                            // The client receives the exception details, including the stack
-                            // trace.
+                            // The client receives a generic message, not the exception's details.
                             Code = ex.HResult.ToString(),
-                            Message = ex.Message,
-                            Description = ex.StackTrace
+                            Message = UnexpectedError
                         }
                     }
                 })
@@ -292,20 +297,20 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
+                HttpContext.RequestServices.get<ILogger<SubjectsController>>().LogError(ex, "Request failed");
                 // Unsubscribe reports errors in the same shape as Subscribe, so clients can handle
                 // both the same way.
                 return new ObjectResult(new NotificationResult()
                 {
                     Success = false,
-                    Message = ex.Message,
+                    Message = UnexpectedError,
                     ServiceMessages = new System.Collections.Generic.List<ServiceMessage>()
                     {
                         new ServiceMessage()
                         {
                             // Code is the exception HResult formatted as text.
                             Code = ex.HResult.ToString(),
-                            Message = ex.Message,
-                            Description = ex.StackTrace
+                            Message = UnexpectedError
                         }
                     }
                 })

@@ -34,7 +34,8 @@ namespace CalveFen.Notifications.Application.Hubs
 	public class NotificationsHub : Hub
 	{
 		/// <summary>
-		/// Adds the connection to the group named after the Name claim.
+		/// Adds the connection to the group named after the Name claim, to one group per role and
+		/// to the group named after the user's id.
 		/// </summary>
 		public async override Task OnConnectedAsync()
 		{
@@ -43,16 +44,14 @@ namespace CalveFen.Notifications.Application.Hubs
 				string name = Context.User.FindFirst(ClaimTypes.Name)?.Value;
 				await Groups.AddToGroupAsync(Context.ConnectionId, name);
 			}
-			catch (Exception)
+			finally
 			{
-				// The role groups and the uid group are joined only when adding the name group
-				// throws.
 				List<string> roles = Context.User.Claims.Where(c => c.Type == ClaimTypes.Role).Select(x => x.Value).ToList();
 				foreach (string role in roles)
 				{
 					await Groups.AddToGroupAsync(Context.ConnectionId, role);
 				}
-				string uid = Context.User.FindFirst("uid")?.Value;
+				string uid = Context.User.FindFirst("UserId")?.Value;
 				await Groups.AddToGroupAsync(Context.ConnectionId, uid);
 			}
 			await base.OnConnectedAsync();

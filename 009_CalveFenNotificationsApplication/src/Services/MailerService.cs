@@ -14,7 +14,7 @@ namespace CalveFen.Notifications.Application.Services
 			var config = Configuration.GetSection("App:Notifications:Smtp")
 				.Get<SmtpConfig>();
 
-			SmtpClient client = new SmtpClient();
+			using SmtpClient client = new SmtpClient();
 			// Port is held as a string in the settings, so a value that is not a number throws
 			// FormatException here.
 			client.Port = int.Parse(config.Port);
@@ -24,7 +24,7 @@ namespace CalveFen.Notifications.Application.Services
 			NetworkCredential credential = new NetworkCredential(config.Username, config.Password, config.Domain);
 			client.Credentials = credential;
 
-			MailMessage mess = new MailMessage(config.From, recipient);
+			using MailMessage mess = new MailMessage(config.From, recipient);
 			// The body goes out as HTML, so any markup in the notification text is rendered by the
 			// mail client.
 			mess.IsBodyHtml = true;
