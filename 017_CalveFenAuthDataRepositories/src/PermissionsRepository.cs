@@ -97,10 +97,12 @@ namespace CalveFen.Auth.Data.Repositories
             });
 
             List<IdentityUserRole<string>> roleUsers = [.. _ctx.UserRoles.Where(ur => ur.RoleId == roleId)];
-            foreach (var roleUser in roleUsers)
+            // Only users who actually hold the permission get a removal stub.
+            foreach (var roleUser in roleUsers.Where(roleUser =>
+                _ctx.UserPermissions.Any(up => up.PermissionId == permissionId && up.UserId == roleUser.UserId)))
             {
-                // Every user in the role loses the permission, including users who were also
-                // granted it on their own.
+                // Every user in the role who holds the permission loses it, including users who were
+                // also granted it on their own.
                 _ctx.UserPermissions.Remove(new UserPermissions()
                 {
                     PermissionId = permissionId,

@@ -106,7 +106,7 @@ public class UsersRepository : IUsersRepository
 
     /// <summary>
     /// Removes rows built from the key alone, without loading them first, one per permission of the
-    /// role.
+    /// role that the user holds.
     /// </summary>
     public void DenyRolePermissions(string userId, string roleId)
     {
@@ -114,6 +114,9 @@ public class UsersRepository : IUsersRepository
 
         foreach (PermissionsRoles rolePermission in roleRermissions)
         {
+            if (!_ctx.UserPermissions.AsNoTracking().Any(up =>
+                    up.UserId == userId && up.PermissionId == rolePermission.PermissionId))
+                continue;
             _ctx.UserPermissions.Remove(new UserPermissions()
             {
                 UserId = userId,

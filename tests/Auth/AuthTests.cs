@@ -96,16 +96,21 @@ public class AuthTests(AuthProgram auth)
         var name = "Role" + NewCode();
         var roleId = await NewRole(name);
         var permission = (await NewPermission("Agrimap", NewCode(), false, roleId))["Id"].ToString();
+        var deniedAlone = (await NewPermission("Agrimap", NewCode(), false, roleId))["Id"].ToString();
         var userId = (await auth.NewUser())["Id"].ToString();
 
         Assert.Equal(200, await Status(auth.Root, Post, "api/Roles/grant", new { UserId = userId, Role = name }));
         Assert.Equal(name, (await Send(auth.Root, Get, $"api/Roles/by-user/{userId}")).AsArray().Single().ToString());
         Assert.Contains(permission, await PermissionsOf(userId));
+        var admin = auth.Program.ClientWithToken(Tokens.For("some-admin", "admin", roles: ["Admin"]));
+        Assert.Equal(403, await Status(admin, Post, "api/Roles/grant", new { UserId = userId, Role = "SuperAdmin" }));
 
+        Assert.Equal(200, await Status(auth.Root, Delete, $"api/Users/{userId}/DenyPermission/{deniedAlone}"));
         Assert.Equal(200, await Status(auth.Root, Post, "api/Roles/exclude", new { UserId = userId, Role = name }));
         Assert.Empty((await Send(auth.Root, Get, $"api/Roles/by-user/{userId}")).AsArray());
         Assert.DoesNotContain(permission, await PermissionsOf(userId));
 
+        Assert.NotEqual(200, await Status(auth.Root, Put, "api/Roles", new { Id = roleId, Name = "Admin" }));
         Assert.Equal(200, await Status(auth.Root, Put, "api/Roles", new { Id = roleId, Name = name + "-renamed" }));
         var names = (await Send(auth.Root, Get, "api/Roles")).AsArray().Select(r => r["Name"].ToString()).ToList();
         Assert.Contains(name + "-renamed", names);
@@ -139,14 +144,20 @@ public class AuthTests(AuthProgram auth)
         Assert.Equal(200, await Status(auth.Root, Post, $"api/Users/{userId}/GrantAllPermissions"));
         Assert.Contains(solo, await PermissionsOf(userId));
 
-        var roleId = await NewRole("Role" + NewCode());
+        var roleName = "Role" + NewCode();
+        var roleId = await NewRole(roleName);
         async Task<JsonNode> RoleGroups() => await Send(auth.Root, Get, $"api/Roles/{roleId}/permissions");
+        Assert.Equal(200, await Status(auth.Root, Post, "api/Roles/grant", new { UserId = userId, Role = roleName }));
         Assert.Equal(200, await Status(auth.Root, Post, "api/Roles/AddPermission", new { PermissionId = int.Parse(solo), RoleId = roleId }));
         Assert.Equal([solo], Ids((await RoleGroups())["Notifications"]));
+        Assert.Equal(200, await Status(auth.Root, Delete, $"api/Users/{userId}/DenyPermission/{solo}"));
         Assert.Equal(200, await Status(auth.Root, Post, "api/Roles/RemovePermission", new { PermissionId = int.Parse(solo), RoleId = roleId }));
         Assert.Null((await RoleGroups())["Notifications"]);
+        Assert.Equal(400, await Status(auth.Root, Post, $"api/Roles/{roleId}/AddPermissionGroup?groupName=Notifs"));
         Assert.Equal(200, await Status(auth.Root, Post, $"api/Roles/{roleId}/AddPermissionGroup?groupName=Notifications"));
         Assert.Contains(toAll, Ids((await RoleGroups())["Notifications"]));
+        Assert.Contains(solo, Ids((await RoleGroups())["Notifications"]));
+        Assert.Equal(400, await Status(auth.Root, Post, $"api/Roles/{roleId}/RemovePermissionGroup"));
         Assert.Contains(solo, Ids((await RoleGroups())["Notifications"]));
         Assert.Equal(200, await Status(auth.Root, Post, $"api/Roles/{roleId}/RemovePermissionGroup?groupName=Notifications"));
         Assert.Null((await RoleGroups())["Notifications"]);

@@ -25,6 +25,11 @@ namespace CalveFen.Auth.Application.Services
         {
             var permission = this._dbContext.Permissions.Find(id);
 
+            if (permission == null)
+            {
+                return null;
+            }
+
             this._dbContext.Permissions.Remove(permission);
             this._dbContext.SaveChanges();
 

@@ -93,6 +93,11 @@ namespace CalveFen.Auth.Application.Services
                 role.Name = _role.Name;
 
                 var result = this._roleManager.UpdateAsync(role).Result;
+
+                if (!result.Succeeded)
+                {
+                    throw new UserFriendlyException(result.GetErrors());
+                }
             }
         }
     }

@@ -84,13 +84,13 @@ namespace CalveFen.Auth.Application.Services
 
             var result = await this._userManager.UpdateAsync(user);
 
-            string token = await this._userManager.GeneratePasswordResetTokenAsync(user);
-            var reset = await this._userManager.ResetPasswordAsync(user, token, password);
-
             if (!result.Succeeded)
             {
                 return result;
             }
+
+            string token = await this._userManager.GeneratePasswordResetTokenAsync(user);
+            var reset = await this._userManager.ResetPasswordAsync(user, token, password);
 
             if (!reset.Succeeded)
             {
@@ -113,7 +113,7 @@ namespace CalveFen.Auth.Application.Services
                 if (user != null)
                 {
                     var connectionStrings = Configurations.GetConnectionString("ASTRA");
-                    DispositivoDbContext context = new DispositivoDbContext(connectionStrings);
+                    using DispositivoDbContext context = new DispositivoDbContext(connectionStrings);
 
                     var indexDevice = context.UserDevice.FirstOrDefault(p => p.UserId == user.Id);
 
@@ -122,7 +122,7 @@ namespace CalveFen.Auth.Application.Services
 
                         if ((indexDevice.IndexDevice != 0) && (indexDevice.IndexDevice != null))
                         {
-                            var status = context.Dispositivo.FirstOrDefault(p => p.Id == indexDevice.IndexDevice).Status;
+                            var status = context.Dispositivo.FirstOrDefault(p => p.Id == indexDevice.IndexDevice)?.Status;
 
                             if (status == "ATIVO")
                             {
@@ -135,7 +135,9 @@ namespace CalveFen.Auth.Application.Services
                             }
                         }
                     }
-                    else
+
+                    // The user's own rows go in every case that reaches here, an inactive device
+                    // included.
                     {
 
                         //Permission
@@ -235,7 +237,10 @@ namespace CalveFen.Auth.Application.Services
 
         public RefreshToken GetLastRefreshToken(string userId, string connectionId)
         {
-            return this._dbContext.RefreshTokens.FirstOrDefault(rt => rt.UserId == userId);
+            return this._dbContext.RefreshTokens
+                .Where(rt => rt.UserId == userId && rt.ConnectionId == connectionId)
+                .OrderByDescending(rt => rt.ExpirationDate)
+                .FirstOrDefault();
         }
 
         public void GrantUserPermission(string id, int permissionId)
@@ -263,12 +268,18 @@ namespace CalveFen.Auth.Application.Services
 
             foreach (var permission in permissions)
             {
+                // A permission the user already holds is skipped rather than added again.
+                if (this._dbContext.UserPermissions.Any(up => up.UserId == id && up.PermissionId == permission.Id))
+                    continue;
+
                 try
                 {
                     this.GrantUserPermission(id, permission.Id);
                 }
                 catch (Exception ex)
                 {
+                    // The failed grant is dropped from the context, so the next ones can still be saved.
+                    this._dbContext.ChangeTracker.Clear();
                     this._logger.LogError(ex, "Ocorreu um erro ao conceder todas as permissões ao usuário");
                 }
             }

@@ -48,7 +48,9 @@ namespace CalveFen.Auth.API.Controllers
         [HttpPost("grant")]
         public IActionResult GrantUserRole([FromBody] UserRoleParams userRoleParams)
         {
-            // Grants by role name, with no result passed back.
+            // Grants by role name, with no result passed back; only a SuperAdmin grants SuperAdmin.
+            if (string.Equals(userRoleParams.Role, "SuperAdmin", StringComparison.OrdinalIgnoreCase) && !User.IsInRole("SuperAdmin"))
+                return Forbid();
             _service.Grant(userRoleParams.UserId,userRoleParams.Role);
 
             return Ok();

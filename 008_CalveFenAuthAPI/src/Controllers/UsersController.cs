@@ -34,7 +34,7 @@ namespace CalveFen.Auth.API.Controllers
         [Authorize(Roles = "SuperAdmin, Admin")]
         public async Task<IActionResult> UpdateUserByAdmin([FromBody] UserAdminUpdateModel userAdminParams)
         {
-            if (userAdminParams.UserName == "SuperAdmin" || userAdminParams.UserName == "admin")
+            if (userAdminParams.Username == "SuperAdmin" || userAdminParams.Username == "admin")
                 return BadRequest("Wrong user name.");
             var response = await _userInfoService.UpdateUserAsync(userAdminParams);
             return Ok(response);
@@ -45,7 +45,7 @@ namespace CalveFen.Auth.API.Controllers
         {
             if (userAdminParams.UserName == "SuperAdmin" || userAdminParams.UserName == "admin")
                 return BadRequest("User name not valid.");
-            if (User.Identity != null && User.Identity.Name != userAdminParams.UserName)
+            if (User.Identity != null && User.FindFirst("UserId")?.Value != userAdminParams.Id)
                 return Unauthorized();
             var response = await _userInfoService.UpdateUserAsync(userAdminParams);
             return Ok(response);

@@ -67,6 +67,11 @@ namespace CalveFen.Auth.API.Controllers
             {
                 return BadRequest();
             }
+            // Only a SuperAdmin grants SuperAdmin.
+            if (string.Equals(userRoleParams.Role, "SuperAdmin", StringComparison.OrdinalIgnoreCase) && !User.IsInRole("SuperAdmin"))
+            {
+                return Forbid();
+            }
 
             _rolesService.AddUserToRole(user, userRoleParams.Role);
             return Ok();
@@ -95,7 +100,10 @@ namespace CalveFen.Auth.API.Controllers
         [HttpPost("{roleId}/AddPermissionGroup")]
         public IActionResult AddPermissionGroup([FromRoute] string roleId, [FromQuery] string groupName)
         {
-            PermissionGroup.TryParse(groupName, out PermissionGroup groupeName);
+            if (!PermissionGroup.TryParse(groupName, out PermissionGroup groupeName))
+            {
+                return BadRequest("Unknown permission group");
+            }
             _permissionsService.AddPermissionGroupToRole(roleId, groupeName);
             return Ok();
         }
@@ -103,7 +111,10 @@ namespace CalveFen.Auth.API.Controllers
         [HttpPost("{roleId}/RemovePermissionGroup")]
         public IActionResult RemovePermissionGroup([FromRoute] string roleId, [FromQuery] string groupName)
         {
-            PermissionGroup.TryParse(groupName, out PermissionGroup groupeName);
+            if (!PermissionGroup.TryParse(groupName, out PermissionGroup groupeName))
+            {
+                return BadRequest("Unknown permission group");
+            }
             _permissionsService.RemovePermissionGroupToRole(roleId, groupeName);
             return Ok();
         }

@@ -66,7 +66,11 @@ namespace CalveFen.Auth.Application.Services
         {
             var role = await _roleManager.FindByIdAsync(_role.Id);
             await _roleManager.SetRoleNameAsync(role, _role.Name);
-            await _roleManager.UpdateAsync(role);
+            IdentityResult result = await _roleManager.UpdateAsync(role);
+            if (!result.Succeeded)
+            {
+                throw new System.Exception("Failed to update role");
+            }
         }
     }
 }
