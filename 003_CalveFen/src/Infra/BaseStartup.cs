@@ -10,7 +10,6 @@ using Microsoft.Net.Http.Headers;
 using Microsoft.OpenApi.Models;
 using Newtonsoft.Json;
 using CalveFen.Core.Bus;
-using CalveFen.Core.Settings.QueueNames;
 using Swashbuckle.AspNetCore.SwaggerUI;
 using System.Reflection;
 

@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using CalveFen.Core.Commands;
 using CalveFen.Core.Events;
 using CalveFen.Core.Settings;
-using CalveFen.Core.Settings.QueueNames;
 using MediatR;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;

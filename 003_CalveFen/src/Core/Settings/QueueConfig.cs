@@ -1,4 +1,4 @@
-namespace CalveFen.Core.Settings.QueueNames;
+namespace CalveFen.Core.Settings;
 
 /// <summary>
 /// A broker address and the queue used on it.
