@@ -8,7 +8,7 @@ using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 #nullable disable
 
-namespace CalveFen.Auth.Data.src.Migrations
+namespace CalveFen.Auth.Data.Migrations
 {
     [DbContext(typeof(AuthContext))]
     [Migration("20261214040434_InitialCreate")]

@@ -3,7 +3,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 #nullable disable
 
-namespace CalveFen.Auth.Data.src.Migrations
+namespace CalveFen.Auth.Data.Migrations
 {
     /// <inheritdoc />
     public partial class InitialCreate : Migration
