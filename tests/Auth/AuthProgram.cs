@@ -18,7 +18,7 @@ public sealed class AuthProgram : IDisposable
     public const string RootName = "root", RootPassword = "rootpass1";
 
     public RunningProgram Program { get; } = RunningProgram.Start(CalveFen.Auth.API.Program.CreateWebHostBuilder,
-        "008_CalveFenAuthAPI", $"SuperAdmin:UserName={RootName}", $"SuperAdmin:Password={RootPassword}");
+        "CalveFen.Auth.API", $"SuperAdmin:UserName={RootName}", $"SuperAdmin:Password={RootPassword}");
 
     /// <summary>The first SuperAdmin, signed in through authenticate.</summary>
     public HttpClient Root { get; }

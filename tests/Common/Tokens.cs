@@ -15,7 +15,7 @@ public static class Tokens
     public static string For(string userId, string userName, bool isEngineer = false, string[] roles = null, int[] regions = null)
     {
         var jwt = new ConfigurationBuilder()
-            .AddJsonFile(Path.Combine(RunningProgram.RepoRoot, "008_CalveFenAuthAPI", "appsettings.json"))
+            .AddJsonFile(Path.Combine(RunningProgram.RepoRoot, "CalveFen.Auth.API", "appsettings.json"))
             .Build().GetSection("Jwt");
         var claims = new List<Claim>
         {
