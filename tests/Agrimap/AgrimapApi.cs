@@ -12,7 +12,7 @@ namespace CalveFen.Tests.Agrimap;
 internal static class AgrimapApi
 {
     public static RunningProgram Start(params string[] settings) =>
-        RunningProgram.Start(CalveFen.Agrimap.API.Program.CreateHostBuilder, "001_CalveFenAgrimapAPI", settings);
+        RunningProgram.Start(CalveFen.Agrimap.API.Program.CreateHostBuilder, "CalveFen.Agrimap.API", settings);
 
     /// <summary>
     /// A client whose token carries the user's id, IsEngineer and RegionId claims.
