@@ -41,7 +41,7 @@ public sealed class NotificationsProgram : IDisposable
         _smtp.StandardOutput.ReadLine(); // printed once the sink listens
 
         Program = RunningProgram.Start(CalveFen.Notifications.API.Program.CreateHostBuilder,
-            "007_CalveFenNotificationsAPI", $"App:Notifications:Smtp:Port={port}");
+            "CalveFen.Notifications.API", $"App:Notifications:Smtp:Port={port}");
 
         // Another program's bus, as BaseStartup builds one.
         var services = new ServiceCollection();

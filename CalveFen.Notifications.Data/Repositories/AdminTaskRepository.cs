@@ -4,7 +4,7 @@ using CalveFen.Notifications.Domain.Models;
 
 namespace CalveFen.Notifications.Data.Repositories;
 
-public partial class AdminTaskRepository : Repository<AdminTask>, IAdminTasksRepository
+public class AdminTaskRepository : Repository<AdminTask>, IAdminTasksRepository
 {
     private NotificationsContext _context;
     
