@@ -25,7 +25,7 @@ public sealed class BackEnd : IDisposable
 
     public BackEnd()
     {
-        Gateway = RunningProgram.Start(CalveFen.Gateway.Program.CreateHostBuilder, "011_CalveFenGatewayLogging",
+        Gateway = RunningProgram.Start(CalveFen.Gateway.Program.CreateHostBuilder, "CalveFen.Gateway",
             $"ReverseProxy:Clusters:auth:Destinations:auth:Address={Auth.Program.Url}",
             $"ReverseProxy:Clusters:agrimap:Destinations:agrimap:Address={Agrimap.Url}",
             $"ReverseProxy:Clusters:notifications:Destinations:notifications:Address={Notifications.Program.Url}");
