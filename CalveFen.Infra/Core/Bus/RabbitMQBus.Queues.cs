@@ -62,7 +62,7 @@ public sealed partial class RabbitMQBus : IDisposable
     /// <summary>
     /// Waits on the reply queue, named after R, until the answer comes or the timeout passes.
     /// </summary>
-    private void at_Response<R, T>(out R response, string requestName) where R : class
+    private void WaitForResponse<R, T>(out R response, string requestName) where R : class
     {
         using var channel = Connection.CreateChannelAsync().GetAwaiter().GetResult();
         var queue = typeof(R).Name;

@@ -141,7 +141,7 @@ public sealed partial class RabbitMQBus : IEventBus
 
         R response = null;
         SendMqService(requestMessage, _queueEvents.Url, $"{requestName}_Queue", requestCall, typeof(R).Name);
-        at_Response<R, T>(out response, requestName);
+        WaitForResponse<R, T>(out response, requestName);
         return response;
     }
 
