@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
 using System.Diagnostics;
-using System.Text;
 
 namespace CalveFen.Gateway.Logging
 {
@@ -37,7 +36,6 @@ namespace CalveFen.Gateway.Logging
                 if (httpContext.Request.Method != "GET" && httpContext.Request.Headers.Any(h => h.Key == "Authorization")
                     && httpContext.User.Identity?.IsAuthenticated == true)
                 {
-                    var readStream = new StreamReader(httpContext.Request.Body, Encoding.UTF8);
                     // Log request
 
                     var requestLog = new RequestLog()
