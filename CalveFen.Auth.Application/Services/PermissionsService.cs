@@ -50,8 +50,8 @@ namespace CalveFen.Auth.Application.Services
                     };
                     _permissionsRepository.GrantUserPermission(userPermission);
                 }
-                var rolesss = _usersRepository.GetRoles();
-                foreach (var role in rolesss)
+                var allRoles = _usersRepository.GetRoles();
+                foreach (var role in allRoles)
                 {
                     _permissionsRepository.AddRolePermission(permission.Id, role.Id);
                 }
