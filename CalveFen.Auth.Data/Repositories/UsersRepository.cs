@@ -88,9 +88,9 @@ public class UsersRepository : IUsersRepository
     /// </summary>
     public void GrantRolePermissions(string userId, string roleId)
     {
-        List<PermissionsRoles> roleRermissions = _ctx.PermissionsRoles.Where(rp => rp.RoleId == roleId).ToList();
+        List<PermissionsRoles> rolePermissions = _ctx.PermissionsRoles.Where(rp => rp.RoleId == roleId).ToList();
 
-        foreach (PermissionsRoles rolePermission in roleRermissions)
+        foreach (PermissionsRoles rolePermission in rolePermissions)
         {
             if (!_ctx.UserPermissions.AsNoTracking().Any(up =>
                     up.UserId == userId && up.PermissionId == rolePermission.PermissionId))
@@ -110,9 +110,9 @@ public class UsersRepository : IUsersRepository
     /// </summary>
     public void DenyRolePermissions(string userId, string roleId)
     {
-        List<PermissionsRoles> roleRermissions = _ctx.PermissionsRoles.Where(rp => rp.RoleId == roleId).ToList();
+        List<PermissionsRoles> rolePermissions = _ctx.PermissionsRoles.Where(rp => rp.RoleId == roleId).ToList();
 
-        foreach (PermissionsRoles rolePermission in roleRermissions)
+        foreach (PermissionsRoles rolePermission in rolePermissions)
         {
             if (!_ctx.UserPermissions.AsNoTracking().Any(up =>
                     up.UserId == userId && up.PermissionId == rolePermission.PermissionId))
