@@ -100,22 +100,22 @@ namespace CalveFen.Auth.API.Controllers
         [HttpPost("{roleId}/AddPermissionGroup")]
         public IActionResult AddPermissionGroup([FromRoute] string roleId, [FromQuery] string groupName)
         {
-            if (!PermissionGroup.TryParse(groupName, out PermissionGroup groupeName))
+            if (!PermissionGroup.TryParse(groupName, out PermissionGroup group))
             {
                 return BadRequest("Unknown permission group");
             }
-            _permissionsService.AddPermissionGroupToRole(roleId, groupeName);
+            _permissionsService.AddPermissionGroupToRole(roleId, group);
             return Ok();
         }
 
         [HttpPost("{roleId}/RemovePermissionGroup")]
         public IActionResult RemovePermissionGroup([FromRoute] string roleId, [FromQuery] string groupName)
         {
-            if (!PermissionGroup.TryParse(groupName, out PermissionGroup groupeName))
+            if (!PermissionGroup.TryParse(groupName, out PermissionGroup group))
             {
                 return BadRequest("Unknown permission group");
             }
-            _permissionsService.RemovePermissionGroupToRole(roleId, groupeName);
+            _permissionsService.RemovePermissionGroupToRole(roleId, group);
             return Ok();
         }
 
