@@ -39,8 +39,6 @@ namespace CalveFen.Auth.API.Controllers
             }
 
             var user = _mapper.Map<User>(userRegistrationModel);
-            var IsSuperAdmin = User.Claims.Any(
-               c => c.Type == ClaimTypes.Role && c.Value == "SuperAdmin");
             IdentityResult userCreationResult = await _usersService.Create(user);
 
             if (userCreationResult.Succeeded)
@@ -128,9 +126,6 @@ namespace CalveFen.Auth.API.Controllers
         [HttpGet]
         public IActionResult GetUsers()
         {
-            var permissions = User.Claims.Any(
-               c => c.Type == ClaimTypes.Role 
-               && c.Value == "SuperAdmin");
             var users = _usersService.GetAll();
             var userId = User.Claims.First(c => c.Type == "UserId").Value;
             users = users.Where(u => u.Id != userId);
