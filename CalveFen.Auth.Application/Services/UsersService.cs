@@ -71,8 +71,7 @@ namespace CalveFen.Auth.Application.Services
             CreatePasswordHash(password, out passwordHash, out passwordSalt);
             user.PasswordHash = passwordHash;
             user.SecurityStamp = passwordSalt;
-            var result = await _userManager.CreateAsync(user, password);
-            return result;
+            return await _userManager.CreateAsync(user, password);
         }
 
         public async Task<IdentityResult> Update(string id, User userParams, string password)

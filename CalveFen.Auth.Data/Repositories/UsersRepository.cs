@@ -171,8 +171,7 @@ public class UsersRepository : IUsersRepository
     {
 
         var rolesIds = roles.Select(r => r.Id);
-        var rolesUsers = _ctx.UserRoles.Where(roleUser => rolesIds.Contains(roleUser.RoleId));
-        return rolesUsers;
+        return _ctx.UserRoles.Where(roleUser => rolesIds.Contains(roleUser.RoleId));
     }
 
     /// <summary>
@@ -195,8 +194,7 @@ public class UsersRepository : IUsersRepository
 
     public IEnumerable<UserRegion> GetUserRegions(string userId)
     {
-        var list = _ctx.UserRegions.Where(ud => ud.UserId == userId);
-        return list;
+        return _ctx.UserRegions.Where(ud => ud.UserId == userId);
     }
 
     public async Task AddUserRegion(string userId, int regionId, string region)
