@@ -11,9 +11,9 @@ namespace CalveFen.Notifications.Application.EventHandlers
 	{
 		public Task Handle(UserNotificationEvent<NotificationData> @event)
 		{
-			// Builds the record with Fake and leaves the second argument null, then stores it for
-			// the single user in the event.
-			NotificationsRepository.Create(NotificationsRepository.Fake(@event.UserId, null, @event.Data));
+			// Builds the record with NewNotification and leaves the second argument null, then stores
+			// it for the single user in the event.
+			NotificationsRepository.Create(NotificationsRepository.NewNotification(@event.UserId, null, @event.Data));
 
 			return Task.FromResult(0);
 		}

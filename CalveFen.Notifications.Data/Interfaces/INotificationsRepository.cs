@@ -18,7 +18,7 @@ namespace CalveFen.Notifications.Data.Interfaces
 		/// <summary>
 		/// Builds, without storing it, a notification for the user from the data.
 		/// </summary>
-		Notification Fake(string userId, string senderId, NotificationData data);
+		Notification NewNotification(string userId, string senderId, NotificationData data);
 		/// <summary>
 		/// Stores one notification from the data for each user.
 		/// </summary>
