@@ -44,7 +44,7 @@ namespace CalveFen.Notifications.API.Controllers
                 IEnumerable<AdminTask> tasks = null;
 
                 // Obtém serviços
-                var taskRepository = HttpContext.RequestServices.get<IAdminTasksRepository>();
+                var taskRepository = HttpContext.RequestServices.Get<IAdminTasksRepository>();
 
                 // Obtém os dados
                 if (all)
@@ -61,7 +61,7 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
-                HttpContext.RequestServices.get<ILogger<AdminTasksController>>().LogError(ex, "Request failed");
+                HttpContext.RequestServices.Get<ILogger<AdminTasksController>>().LogError(ex, "Request failed");
                 // Like MarkDone, this handler sets an explicit 500 status.
                 return new ObjectResult(new NotificationResult()
                 {
@@ -98,7 +98,7 @@ namespace CalveFen.Notifications.API.Controllers
             try
             {
                 // Obtém serviços
-                var commandBroker = HttpContext.RequestServices.get<ICommandBroker>();
+                var commandBroker = HttpContext.RequestServices.Get<ICommandBroker>();
 
                 // Executa o comando
                 var result = commandBroker.Execute(new MarkTaskDoneCommand()
@@ -117,7 +117,7 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
-                HttpContext.RequestServices.get<ILogger<AdminTasksController>>().LogError(ex, "Request failed");
+                HttpContext.RequestServices.Get<ILogger<AdminTasksController>>().LogError(ex, "Request failed");
                 return new ObjectResult(new NotificationResult()
                 {
                     Success = false,

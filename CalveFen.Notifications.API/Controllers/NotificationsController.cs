@@ -38,7 +38,7 @@ namespace CalveFen.Notifications.API.Controllers
             try
             {
                 // Obtém serviços
-                var notificationsRepository = HttpContext.RequestServices.get<INotificationsRepository>(true);
+                var notificationsRepository = HttpContext.RequestServices.Get<INotificationsRepository>(true);
 
                 // Obtém os dados
                 var data = notificationsRepository.GetUserNotifications(
@@ -61,7 +61,7 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
-                HttpContext.RequestServices.get<ILogger<NotificationsController>>().LogError(ex, "Request failed");
+                HttpContext.RequestServices.Get<ILogger<NotificationsController>>().LogError(ex, "Request failed");
                 // Errors reach the client with status 500 and Success false.
                 return new ObjectResult(new NotificationResult()
                 {
@@ -97,7 +97,7 @@ namespace CalveFen.Notifications.API.Controllers
             try
             {
                 // Obtém serviços
-                var commandBroker = HttpContext.RequestServices.get<ICommandBroker>();
+                var commandBroker = HttpContext.RequestServices.Get<ICommandBroker>();
 
                 // Marca como lida
                 var result = commandBroker.Execute(
@@ -124,7 +124,7 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
-                HttpContext.RequestServices.get<ILogger<NotificationsController>>().LogError(ex, "Request failed");
+                HttpContext.RequestServices.Get<ILogger<NotificationsController>>().LogError(ex, "Request failed");
                 // A thrown exception produces 500 here, whereas a failure reported through
                 // result.IsValid keeps the status chosen above.
                 return new ObjectResult(new NotificationResult()
@@ -160,7 +160,7 @@ namespace CalveFen.Notifications.API.Controllers
             try
             {
                 // Obtém serviços
-                var commandBroker = HttpContext.RequestServices.get<ICommandBroker>();
+                var commandBroker = HttpContext.RequestServices.Get<ICommandBroker>();
 
                 // Marca como lida
                 var result = commandBroker.Execute(
@@ -185,7 +185,7 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
-                HttpContext.RequestServices.get<ILogger<NotificationsController>>().LogError(ex, "Request failed");
+                HttpContext.RequestServices.Get<ILogger<NotificationsController>>().LogError(ex, "Request failed");
                 return new ObjectResult(new NotificationResult()
                 {
                     Success = false,

@@ -36,7 +36,7 @@ namespace CalveFen.Notifications.API.Controllers
             try
             {
                 // Obtém serviços
-                var subjectRepository = HttpContext.RequestServices.get<ISubjectsRepository>(true);
+                var subjectRepository = HttpContext.RequestServices.Get<ISubjectsRepository>(true);
 
                 // Obtém os dados
                 var data = subjectRepository.GetAll();
@@ -49,7 +49,7 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
-                HttpContext.RequestServices.get<ILogger<SubjectsController>>().LogError(ex, "Request failed");
+                HttpContext.RequestServices.Get<ILogger<SubjectsController>>().LogError(ex, "Request failed");
                 // The error body carries a generic message, with a 500 status.
                 return new ObjectResult(new NotificationResult()
                 {
@@ -86,7 +86,7 @@ namespace CalveFen.Notifications.API.Controllers
             try
             {
                 // Obtém serviços
-                var commandBroker = HttpContext.RequestServices.get<ICommandBroker>();
+                var commandBroker = HttpContext.RequestServices.Get<ICommandBroker>();
 
                 // Registra o assunto
                 var result = commandBroker.Execute(
@@ -112,7 +112,7 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
-                HttpContext.RequestServices.get<ILogger<SubjectsController>>().LogError(ex, "Request failed");
+                HttpContext.RequestServices.Get<ILogger<SubjectsController>>().LogError(ex, "Request failed");
                 // Exceptions from deserialized input and from the broker both end up in this
                 // handler.
                 return new ObjectResult(new NotificationResult()
@@ -152,7 +152,7 @@ namespace CalveFen.Notifications.API.Controllers
             try
             {
                 // Obtém serviços
-                var subjectRepository = HttpContext.RequestServices.get<ISubscriptionsRepository>(true);
+                var subjectRepository = HttpContext.RequestServices.Get<ISubscriptionsRepository>(true);
 
                 // Obtém os dados
                 var data = subjectRepository.GetBySubject(subjectId);
@@ -165,7 +165,7 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
-                HttpContext.RequestServices.get<ILogger<SubjectsController>>().LogError(ex, "Request failed");
+                HttpContext.RequestServices.Get<ILogger<SubjectsController>>().LogError(ex, "Request failed");
                 // Failures return 500 with Success false.
                 return new ObjectResult(new NotificationResult()
                 {
@@ -200,7 +200,7 @@ namespace CalveFen.Notifications.API.Controllers
             try
             {
                 // Obtém serviços
-                var commandBroker = HttpContext.RequestServices.get<ICommandBroker>();
+                var commandBroker = HttpContext.RequestServices.Get<ICommandBroker>();
 
                 // Registra a inscrição
                 var result = commandBroker.Execute(
@@ -230,7 +230,7 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
-                HttpContext.RequestServices.get<ILogger<SubjectsController>>().LogError(ex, "Request failed");
+                HttpContext.RequestServices.Get<ILogger<SubjectsController>>().LogError(ex, "Request failed");
                 // A null body throws on the first property access and lands here with status 500.
                 return new ObjectResult(new NotificationResult()
                 {
@@ -267,7 +267,7 @@ namespace CalveFen.Notifications.API.Controllers
             try
             {
                 // Obtém serviços
-                var commandBroker = HttpContext.RequestServices.get<ICommandBroker>();
+                var commandBroker = HttpContext.RequestServices.Get<ICommandBroker>();
 
                 // Cancela a inscrição
                 var result = commandBroker.Execute(
@@ -297,7 +297,7 @@ namespace CalveFen.Notifications.API.Controllers
             }
             catch (Exception ex)
             {
-                HttpContext.RequestServices.get<ILogger<SubjectsController>>().LogError(ex, "Request failed");
+                HttpContext.RequestServices.Get<ILogger<SubjectsController>>().LogError(ex, "Request failed");
                 // Unsubscribe reports errors in the same shape as Subscribe, so clients can handle
                 // both the same way.
                 return new ObjectResult(new NotificationResult()

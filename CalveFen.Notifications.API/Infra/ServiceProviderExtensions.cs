@@ -12,7 +12,7 @@ namespace CalveFen.Infra
         /// <summary>
         /// The service of type T; when required, a missing registration throws instead of giving null.
         /// </summary>
-        public static T get<T>(this IServiceProvider services, bool required = true)
+        public static T Get<T>(this IServiceProvider services, bool required = true)
         {
             return required ? services.GetRequiredService<T>() : services.GetService<T>();
         }
