@@ -119,7 +119,7 @@ namespace CalveFen.Notifications.API.Controllers
                     // Uses the result's own status code only when the broker returns a
                     // NotificationResult; in every other case, including a null code, the status
                     // is 200.
-                    StatusCode = (int?)((result as NotificationResult)?.StatusCode) ?? 200
+                    StatusCode = result.StatusCode ?? 200
                 };
             }
             catch (Exception ex)
@@ -180,7 +180,7 @@ namespace CalveFen.Notifications.API.Controllers
                 {
                     // Same fallback as MarkRead: 200 unless the result is a NotificationResult
                     // with a status code.
-                    StatusCode = (int?)((result as NotificationResult)?.StatusCode) ?? 200
+                    StatusCode = result.StatusCode ?? 200
                 };
             }
             catch (Exception ex)

@@ -107,7 +107,7 @@ namespace CalveFen.Notifications.API.Controllers
                 {
                     // The command returns the new subject's int id through the broker result; the
                     // status falls back to 200 unless a NotificationResult supplies one.
-                    StatusCode = (int?)((result as NotificationResult)?.StatusCode) ?? 200
+                    StatusCode = result.StatusCode ?? 200
                 };
             }
             catch (Exception ex)
@@ -225,7 +225,7 @@ namespace CalveFen.Notifications.API.Controllers
                 {
                     // Status comes from the result when it is a NotificationResult that carries
                     // one, and is 200 otherwise.
-                    StatusCode = (int?)((result as NotificationResult)?.StatusCode) ?? 200
+                    StatusCode = result.StatusCode ?? 200
                 };
             }
             catch (Exception ex)
@@ -292,7 +292,7 @@ namespace CalveFen.Notifications.API.Controllers
                 {
                     // Falls back to 200 when the broker result is not a NotificationResult or has
                     // no status code.
-                    StatusCode = (int?)((result as NotificationResult)?.StatusCode) ?? 200
+                    StatusCode = result.StatusCode ?? 200
                 };
             }
             catch (Exception ex)
