@@ -12,9 +12,7 @@ namespace CalveFen.Notifications.Application.Services
 		/// </summary>
 		public IEnumerable<Subject> GetAll()
 		{
-			IEnumerable<Subject> subjects = SubjectsRepository.GetAll();
-
-			return subjects;
+			return SubjectsRepository.GetAll();
 		}
 	}
 }
