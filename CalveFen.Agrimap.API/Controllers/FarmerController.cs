@@ -28,7 +28,7 @@ namespace CalveFen.Agrimap.API.Controllers
         }
 
         [HttpGet("GetAllFarmers")]
-        public IActionResult GetAllFarms()
+        public IActionResult GetAllFarmers()
         {
             var list = _farmerService.GetFarmersList(out _);
             return Ok(list);
