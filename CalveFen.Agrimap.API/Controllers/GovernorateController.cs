@@ -38,9 +38,9 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpPost]
         public IActionResult Create([FromBody] Governorate governorate)
         {
-            var city = _governorateService.Create(governorate);
+            var created = _governorateService.Create(governorate);
 
-            return Ok(city);
+            return Ok(created);
         }
 
         [HttpPut("{id}")]

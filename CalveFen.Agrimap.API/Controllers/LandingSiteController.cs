@@ -38,9 +38,9 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpPost]
         public IActionResult Create([FromBody] LandingSite landingSite)
         {
-            var city = _landingSiteService.Create(landingSite);
+            var created = _landingSiteService.Create(landingSite);
 
-            return Ok(city);
+            return Ok(created);
         }
 
         [HttpPut("{id}")]
