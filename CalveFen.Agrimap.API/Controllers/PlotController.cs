@@ -56,9 +56,9 @@ namespace CalveFen.Agrimap.API.Controllers
         [HttpGet("PlotsCount")]
         public ActionResult PlotsCount()
         {
-            var plotArea = _plotService.PlotsCount(User.EngineerId(), User.RegionsIds());
+            var plotsCount = _plotService.PlotsCount(User.EngineerId(), User.RegionsIds());
 
-            return Ok(plotArea);
+            return Ok(plotsCount);
         }
         [HttpPost]
         public IActionResult Create([FromBody] Plot plot)
