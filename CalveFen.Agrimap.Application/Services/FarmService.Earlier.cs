@@ -15,7 +15,7 @@ namespace CalveFen.Agrimap.Application.Services
         /// </summary>
         public Farm GetFarm(int Id)
         {
-            var result = Ctx.Repository<IFarmRepository>().Query()
+            return Ctx.Repository<IFarmRepository>().Query()
                 .Include(f => f.Culture)
                 .Include(f => f.Variety)
                 .Include(f => f.Farmer)
@@ -23,7 +23,6 @@ namespace CalveFen.Agrimap.Application.Services
                 .Include(f => f.WaterResource)
                 .Include(f => f.Regulations)
                 .FirstOrDefault(f => f.Id == Id);
-            return result;
         }
 
         public IEnumerable<Farm> GetFarms(string EngineerId, List<int> regionsIds, FarmFilter filter, out int count)
@@ -51,14 +50,13 @@ namespace CalveFen.Agrimap.Application.Services
             // before the update.
             Ctx.SaveChanges();
             // This load leaves out Boundaries, so the returned farm carries no boundary data.
-            var response = Ctx.Repository<IFarmRepository>().Query()
+            return Ctx.Repository<IFarmRepository>().Query()
                     .Include(f => f.Culture)
                     .Include(f => f.Variety)
                     .Include(f => f.Farmer)
                     .Include(f => f.WaterResource)
                     .Include(f => f.Regulations)
                     .FirstOrDefault(f => f.Id == farm.Id);
-            return response;
         }
 
         

@@ -42,8 +42,7 @@ namespace CalveFen.Agrimap.Application.Services
         public bool VerifyExistingCin(string cin, int? id)
         {
             // Compared as given, as the number is stored, slashes included.
-            var newCin = cin;
-            return Ctx.Repository<IFarmerRepository>().Query().Any(f => f.Cin == newCin && (id == null || f.Id != id));
+            return Ctx.Repository<IFarmerRepository>().Query().Any(f => f.Cin == cin && (id == null || f.Id != id));
         }
 
     }

@@ -15,7 +15,7 @@ namespace CalveFen.Agrimap.Application.Services
         /// </summary>
         public Plot GetPlot(int Id)
         {
-            var result = Ctx.Repository<IPlotRepository>().Query()
+            return Ctx.Repository<IPlotRepository>().Query()
                 .Include(p => p.Plot1Boundries)
                 .Include(p => p.Plot2Boundries)
                 .Include(p => p.Plot3Boundries)
@@ -25,7 +25,6 @@ namespace CalveFen.Agrimap.Application.Services
                 .Include(p => p.SoilData)
                 .ThenInclude(p => p.CompostType)
                 .FirstOrDefault(p => p.Id == Id);
-            return result;
         }
 
         public IEnumerable<Plot> GetPlots(string EngineerId, List<int> regionsIds, FarmFilter filter,out int count)
