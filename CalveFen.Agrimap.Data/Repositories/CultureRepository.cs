@@ -24,11 +24,9 @@ namespace CalveFen.Agrimap.Data.Repositories
         public IEnumerable<Culture> GetAll()
         {
             // Include keeps cultures without varieties, giving them an empty list.
-            var cultures = _context.Cultures
+            return _context.Cultures
                 .OrderBy(c => c.Name) // Tri par nom des cultures
                 .Include(c => c.Varieties.OrderBy(v => v.Name)); // Jointure pour récupérer les variétés, triées par nom
-
-            return cultures;
         }
     }
 }
